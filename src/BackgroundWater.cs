@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses BackgroundPlane unchanged; it exists as a separate component type.
+/// </summary>
+public class BackgroundWater : BackgroundPlane
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Chapter item for a cinematic; adds nothing to MenuChapter.
+/// </summary>
+public class MenuChapterCinematic : MenuChapter
+{
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Paged list of shared workshop levels, nine per page by default.
+/// </summary>
+public class MenuPageCommunityWorkshop : CommunityMenuPage
+{
+	public UILevelList levelList;
+
+	public UIButton buttonRefresh;
+
+	public UILabel labelPageCount;
+
+	public UIButton buttonPreviousPage;
+
+	public UIButton buttonNextPage;
+
+	public int itemsPerPage = 9;
+
+	public UIButton buttonReturn;
+}

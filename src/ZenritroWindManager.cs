@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; wind runs through ZenritroWindArea.
+/// </summary>
+public class ZenritroWindManager : MonoBehaviour
+{
+    void Start() 
+    {
+
+    }
+
+    void Update() 
+    {
+    
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[AddComponentMenu("2D Toolkit/Demo/tk2dDemoReloadController")]
+public class tk2dDemoReloadController : MonoBehaviour {
+	/// <summary>
+	/// Reloads the current scene by its index, which starts its state over.
+	/// </summary>
+	void Reload() {
+		Application.LoadLevel(Application.loadedLevel);
+	}
+}
