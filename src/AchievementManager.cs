@@ -40,7 +40,7 @@ public class AchievementManager : BaseMonoBehaviour {
 
     private void onLevelFinished(LevelInfo _levelInfo, BtmAlimentaryStack _inventory, BtmLevel _level) {
 		// Only main levels count toward achievements.
-		if (_level.Type != BtmLevel.Category.BTM_LC_MAIN_LEVEL)
+		if (_level.Type != BtmLevel.LevelType.GamePackage)
 			return;
 
         // Set for the length of this method, so any achieve() below queues its popup rather than
@@ -168,7 +168,7 @@ public class AchievementManager : BaseMonoBehaviour {
     }
 
     public void checkUseRewind25Times(BtmLevel _level) {
-		if (_level.Type != BtmLevel.Category.BTM_LC_MAIN_LEVEL)
+		if (_level.Type != BtmLevel.LevelType.GamePackage)
 			return;
 
         var profile = BtmGameSave.achievements;
@@ -180,7 +180,7 @@ public class AchievementManager : BaseMonoBehaviour {
     }
 
     public void checkKillBigMamarinaAchievement(BtmLevel _level) {
-		if (_level.Type != BtmLevel.Category.BTM_LC_MAIN_LEVEL)
+		if (_level.Type != BtmLevel.LevelType.GamePackage)
 			return;
 
         var table = BtmMain.Instance.GameplayTable.achievements;

@@ -87,7 +87,7 @@ public class AudioBackgroundMusicPlayer : MonoBehaviour {
 
         // Tracks are unlocked for the profile only in normal adventure mode.
         if(BtmMain.Instance && BtmMain.Instance.Level != null)
-            if(BtmMain.Instance.Level.Mode == BtmLevel.BtmLevelMode.NormalAdventure)
+            if(BtmMain.Instance.Level.Mode == BtmLevel.LevelMode.Play)
                 BtmGameProfile.current.unlockTrack(_track);
     }
 

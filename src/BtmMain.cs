@@ -476,13 +476,13 @@ public class BtmMain : MonoBehaviour
 			onExitMainMenu();
 	}
 
-	public void loadIngameMenu(GalleryTab _tab, BtmBlockPalette.PaletteSlot _faceblockBlock=BtmBlockPalette.PaletteSlot.Invalid) { 
+	public void loadIngameMenu(GalleryTab _tab, BtmBlockPalette.PaletteSlot _faceblockBlock=BtmBlockPalette.InvalidPaletteSlot) { 
 		StartCoroutine(loadIngameMenuCoroutine(_tab, _faceblockBlock));
 	}
 	public void loadIngameMenu(GalleryTab _tab, int _pictureIndex) {
-		StartCoroutine(loadIngameMenuCoroutine(_tab, BtmBlockPalette.PaletteSlot.Invalid, _pictureIndex, true));
+		StartCoroutine(loadIngameMenuCoroutine(_tab, BtmBlockPalette.InvalidPaletteSlot, _pictureIndex, true));
 	}
-	private IEnumerator loadIngameMenuCoroutine(GalleryTab _tab, BtmBlockPalette.PaletteSlot _faceblockBlock=BtmBlockPalette.PaletteSlot.Invalid, int _pictureIndex=0, bool _disableButtons=false) {
+	private IEnumerator loadIngameMenuCoroutine(GalleryTab _tab, BtmBlockPalette.PaletteSlot _faceblockBlock=BtmBlockPalette.InvalidPaletteSlot, int _pictureIndex=0, bool _disableButtons=false) {
 		// The state stays Pausing until the scene has loaded and the menu is showing, so
 		// toggleIngameMenu ignores input in between.
 		pauseState = PauseState.Pausing;

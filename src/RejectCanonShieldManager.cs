@@ -10,7 +10,7 @@ public class RejectCanonShieldManager
     private RejectCanonShield Prefab;
     private AttractShield AttractPrefab;
 
-    private ZenritroMain main;
+    private BtmMain main;
 
     private Stack<RejectCanonShield> canonShieldsPool = new Stack<RejectCanonShield>(10);
     private List<RejectCanonShield> activeCanonShieldsPool = new List<RejectCanonShield>(10);
@@ -18,7 +18,7 @@ public class RejectCanonShieldManager
     private Stack<AttractShield> attractShieldsPool = new Stack<AttractShield>(10);
     private Dictionary<ActorBase, AttractShield> activeAttractShieldsPool = new Dictionary<ActorBase, AttractShield>(10);
 
-    public RejectCanonShieldManager(ZenritroMain _main)
+    public RejectCanonShieldManager(BtmMain _main)
     {
         main = _main;
         // Palette slots 8 and 9 must hold objects carrying these components, or the prefabs end up

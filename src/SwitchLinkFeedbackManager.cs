@@ -12,16 +12,16 @@ public class SwitchLinkFeedbackManager
     /// </summary>
     private const int GhostSwitchID = 48;
 
-    private ZenritroLevel level;
+    private BtmLevel level;
 
     private List<SwitchLinkFeedbackItem> items = new List<SwitchLinkFeedbackItem>(10);
     private List<SwitchLinkFeedbackItem> itemsDone = new List<SwitchLinkFeedbackItem>(10);
 
-    private List<ZenritroBlockSwitch> switchOnHelper = new List<ZenritroBlockSwitch>(10);
-    private List<ZenritroBlockSwitch> switchOffHelper = new List<ZenritroBlockSwitch>(10);
+    private List<BtmBlockSwitch> switchOnHelper = new List<BtmBlockSwitch>(10);
+    private List<BtmBlockSwitch> switchOffHelper = new List<BtmBlockSwitch>(10);
 
     
-    public SwitchLinkFeedbackManager(ZenritroLevel _level)
+    public SwitchLinkFeedbackManager(BtmLevel _level)
     {
         level = _level;
     }
@@ -32,13 +32,13 @@ public class SwitchLinkFeedbackManager
     static float FeedbackZ = -12.0f;
     public void AddFeedback(BlockSwitchObserver _to)
     {
-        if (!ZenritroGameplayTable.Current.SwitchLinkFeedbackActivated)
+        if (!BtmGameplayTable.Current.SwitchLinkFeedbackActivated)
         {
             return;
         }
 
-        ZenritroBlockSwitch.SwitchIconID id = _to.GetSwitchID();
-        if (id == ZenritroBlockSwitch.SwitchIconID.eNone)
+        BtmBlockSwitch.SwitchIconID id = _to.GetSwitchID();
+        if (id == BtmBlockSwitch.SwitchIconID.eNone)
         {
             return;
         }
@@ -48,21 +48,21 @@ public class SwitchLinkFeedbackManager
             return;
         }
 
-        ZenritroLevelScreen toScreen = _to.getScreen();
+        BtmLevelScreen toScreen = _to.getScreen();
 
         switchOnHelper.Clear();
         switchOffHelper.Clear();
 
         for (int i = 0; i < level.Switches.Count; i++)
         {
-            ZenritroBlockSwitch bs = level.Switches[i];
+            BtmBlockSwitch bs = level.Switches[i];
             if (bs.SwitchID == id && bs.AllowLinkFeedback)
             {
                 SwitchLinkFeedbackItem item = new SwitchLinkFeedbackItem();
 
                 // On one screen the flight lasts the block blink time; across screens it grows
                 // with distance.
-                float fromToSpeed = ZenritroGameplayTable.Current.SwitchActivatedBlockBlinkTime;
+                float fromToSpeed = BtmGameplayTable.Current.SwitchActivatedBlockBlinkTime;
 
                 Vector3 from = _to.GetLinkAnchor();
                 Vector3 to = bs.GetLinkAnchor();
@@ -76,7 +76,7 @@ public class SwitchLinkFeedbackManager
                 if (!bSameScreen)
                 {
                     float distance = Vector3.Magnitude(from - to);
-                    float speed = ZenritroGameplayTable.Current.SwitchLinkFeedbackSpeedBetweenScreen;
+                    float speed = BtmGameplayTable.Current.SwitchLinkFeedbackSpeedBetweenScreen;
                     // Example: distance 20 with speed 0.05 gives a 1 s flight, so far links take
                     // longer.
                     fromToSpeed = distance * speed;
@@ -109,7 +109,7 @@ public class SwitchLinkFeedbackManager
             {
                 for (int i = 0; i < switchOnHelper.Count; i++)
                 {
-                    ZenritroBlockSwitch bs = switchOnHelper[i];
+                    BtmBlockSwitch bs = switchOnHelper[i];
                     Manager.feedback.play(FeedbackBank.block.switchGhostFull, bs.getScreen(), bs.position, bs);
                 }
             }
@@ -117,7 +117,7 @@ public class SwitchLinkFeedbackManager
             {
                 for (int i = 0; i < switchOffHelper.Count; i++)
                 {
-                    ZenritroBlockSwitch bs = switchOffHelper[i];
+                    BtmBlockSwitch bs = switchOffHelper[i];
                     Manager.feedback.play(FeedbackBank.block.switchGhostEmpty, bs.getScreen(), bs.position, bs);
                 }
             }
@@ -138,7 +138,7 @@ public class SwitchLinkFeedbackManager
         private float timeLeft;
 
         private bool playEndParticle;
-        ZenritroLevelScreen endScreen;
+        BtmLevelScreen endScreen;
 
         FeedbackManager.LoopInstance feedbackH;
 
@@ -147,7 +147,7 @@ public class SwitchLinkFeedbackManager
 
         }
 
-        public void Init(Vector3 _from, Vector3 _to, float _time, ZenritroBlockSwitch.SwitchIconID _enumSwitchID, bool _bPlayEndParticle, ZenritroLevelScreen _endScreen)
+        public void Init(Vector3 _from, Vector3 _to, float _time, BtmBlockSwitch.SwitchIconID _enumSwitchID, bool _bPlayEndParticle, BtmLevelScreen _endScreen)
         {
             from = _from;
             to = _to;
@@ -249,7 +249,7 @@ public class SwitchLinkFeedbackManager
 [System.Serializable]
 public class SwitchLinkMaterialTableItem
 {
-    public ZenritroBlockSwitch.SwitchIconID id;
+    public BtmBlockSwitch.SwitchIconID id;
 
     public Material material;
 }
@@ -262,7 +262,7 @@ public class SwitchLinkMaterialTable : BaseScriptableObject
     /// <summary>
     /// Returns the first entry matching the ID, else defaultMaterial, including when table is null.
     /// </summary>
-    public Material GetMaterial(ZenritroBlockSwitch.SwitchIconID _id)
+    public Material GetMaterial(BtmBlockSwitch.SwitchIconID _id)
     {
         if (table != null)
         {

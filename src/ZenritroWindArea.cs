@@ -11,7 +11,7 @@ public class ZenritroWindArea
     protected eDirection            m_dirID = eDirection.Unknown;
     protected int                   m_dirx;
     protected int                   m_diry;
-    protected ZenritroBlockFan 			m_owner;
+    protected BtmBlockFan 			m_owner;
     protected bool 					m_bVisible;
     protected int 					m_maxRange;
     protected int 					m_range;
@@ -22,8 +22,8 @@ public class ZenritroWindArea
     /// </summary>
     protected static BeamImpact     BeamImpactEndInstance;
 
-    private readonly ZenritroLevel.IsActorFilteredDelegate _filterReachedTargetActorDelegate;
-    private readonly ZenritroLevel.IsActorFilteredDelegate _filterReachedActorDelegate;
+    private readonly BtmLevel.IsActorFilteredDelegate _filterReachedTargetActorDelegate;
+    private readonly BtmLevel.IsActorFilteredDelegate _filterReachedActorDelegate;
     private ActorBase m_areaTargetActor;
     protected float m_uvScrollSpeed = -2.0f;
 
@@ -35,7 +35,7 @@ public class ZenritroWindArea
 
     public bool EditorPreview { get; set; }
 
-    public ZenritroWindArea(ZenritroBlockFan _owner, float _width, eDirection _dirID, int _maxRange, Color _color, global::CircleTrailItem _circleTrailItem) : this()
+    public ZenritroWindArea(BtmBlockFan _owner, float _width, eDirection _dirID, int _maxRange, Color _color, global::CircleTrailItem _circleTrailItem) : this()
     {
         m_owner = _owner;
 
@@ -160,9 +160,9 @@ public class ZenritroWindArea
                 m_range = m_maxRange;
             }
 
-            if (endElement is ZenritroBlockBase)
+            if (endElement is BtmBlockBase)
             {
-                ZenritroBlockBase endBlock = (ZenritroBlockBase)endElement;
+                BtmBlockBase endBlock = (BtmBlockBase)endElement;
                 // Only a standing cloud block at the end is pushed, in the owner device's
                 // direction.
                 if (endBlock.Material == eMaterial.Cloud && endBlock.Standing)
@@ -185,12 +185,12 @@ public class ZenritroWindArea
         if (m_circleTrail != null)
         {
             m_circleTrail.SetParams(
-                ZenritroGameplayTable.Current.WindNumTrailItemPerCell,
-                ZenritroGameplayTable.Current.WindShiftSpeed,
-                ZenritroGameplayTable.Current.WindMinMaxScale,
-                ZenritroGameplayTable.Current.WindMinMaxScaleOffset,
-                ZenritroGameplayTable.Current.WindMinMaxScaleOffsetSpeeds,
-                ZenritroGameplayTable.Current.WindFadeCurve
+                BtmGameplayTable.Current.WindNumTrailItemPerCell,
+                BtmGameplayTable.Current.WindShiftSpeed,
+                BtmGameplayTable.Current.WindMinMaxScale,
+                BtmGameplayTable.Current.WindMinMaxScaleOffset,
+                BtmGameplayTable.Current.WindMinMaxScaleOffsetSpeeds,
+                BtmGameplayTable.Current.WindFadeCurve
                 );
         }
     }
@@ -213,7 +213,7 @@ public class ZenritroWindArea
         // Clouds stop the wind, and a standing one is pushed along the wind.
         if (_actor.Material == eMaterial.Cloud)
         {
-            ZenritroBlockBase blockBase = _actor as ZenritroBlockBase;
+            BtmBlockBase blockBase = _actor as BtmBlockBase;
             if (blockBase != null && blockBase.Standing)
             {
                 blockBase.MagnetMove(m_dirx, m_diry);
@@ -237,7 +237,7 @@ public class ZenritroWindArea
         m_areaTargetActor = m_owner.Level.GetFirstActorInDirection(m_owner.GlobalLiID, m_owner.GlobalCoID, m_owner.DeviceDirX, m_owner.DeviceDirY, null, 0, _filterReachedTargetActorDelegate, true, false, null);
     }
 
-    public bool CanHandleBlockMove(ZenritroBlockBase _block, MoveInfo _moveInfo, out int _dirx, out int _diry)
+    public bool CanHandleBlockMove(BtmBlockBase _block, MoveInfo _moveInfo, out int _dirx, out int _diry)
     {
         if(!m_owner.Activated || m_reachedActor == null)
         {            
@@ -285,7 +285,7 @@ public class ZenritroWindArea
         return res;       
     }
 
-    public void HandleBlockMove(ZenritroBlockBase _block, int _dirx, int _diry)
+    public void HandleBlockMove(BtmBlockBase _block, int _dirx, int _diry)
     {
         // The push applies only if the requested direction matches this area's own.
         if (m_dirx == _dirx && m_diry == _diry)

@@ -29,7 +29,7 @@ namespace System
             return ( _iMask & _iEnum ) == ( _iMask & _iFlags );
         }
 
-        public static bool hasFlag<TEnum>( TEnum _enum, TEnum _flag ) where TEnum : struct
+        public static bool hasFlag<TEnum>( this TEnum _enum, TEnum _flag ) where TEnum : struct
         {
             // Boxing and unboxing to int throws for enums whose underlying type is not int.
             int iEnum = (int)(object)_enum;
@@ -56,7 +56,7 @@ namespace System
             _enum = (TEnum)(object)iEnum;
         }
 
-        public static bool hasFlags<TEnum>( TEnum _mask, TEnum _enum, TEnum _flags ) where TEnum : struct
+        public static bool hasFlags<TEnum>( this TEnum _mask, TEnum _enum, TEnum _flags ) where TEnum : struct
         {
             int iEnum = (int)(object)_enum;
             int iFlags = (int)(object)_flags;

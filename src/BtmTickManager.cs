@@ -5,16 +5,16 @@ using UnityEngine;
 /// Each channel either counts down a fixed tick period or samples a curve and ticks on every change
 /// of value; observers hear each tick.
 /// </summary>
-public class ZenritroTickManager 
+public class BtmTickManager 
 {
     /// <summary>
     /// Frames longer than this are skipped for curve channels, so a big hitch does not jump the
     /// curve.
     /// </summary>
     const float minDt = 1.28f;
-    private ZenritroLevel m_level;
+    private BtmLevel m_level;
 
-    private ZenritroTickManagerSettings m_settings;
+    private BtmTickManagerSettings m_settings;
     private int m_channelCount;
     private int[] m_tickCount;
     private float[] m_timers;
@@ -23,7 +23,7 @@ public class ZenritroTickManager
     private List<OrientedBlockWithSwitchElectricBase>[] m_observers;
 
 
-    public ZenritroTickManager(ZenritroLevel _level)
+    public BtmTickManager(BtmLevel _level)
 	{
         m_level     = _level;
         m_settings = m_level.Main.GameplayTable.m_tickManagerSetting;
