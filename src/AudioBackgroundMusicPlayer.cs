@@ -74,7 +74,7 @@ public class AudioBackgroundMusicPlayer : MonoBehaviour {
 	}
 
     // --------------------------------------------------------------------------------
-    public void PlayTrack(AudioNodesBase _track, bool _stopIfAlreadyPlaying) {
+    public void PlayTrack(AudioNodesBase _track, bool _stopIfAlreadyPlaying = false) {
         // Unless forced, asking for the track already playing leaves it running instead of
         // restarting it.
         if(!_stopIfAlreadyPlaying && IsTrackPlaying(_track))    return;

@@ -54,7 +54,7 @@ public class MenuOptionsGraphicsQualityMobile : BaseMonoBehaviour
             // QualitySettings and the current level is refreshed directly.
             Manager.quality.saveOnly(qualityLevel);
 
-			BtmLevelScreen level = BtmMain.Instance.Level;
+			BtmLevel level = BtmMain.Instance.Level;
 			if (level != null)
 				level.tryApplyDisplayQuality();
 		}

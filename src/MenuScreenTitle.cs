@@ -138,11 +138,11 @@ public class MenuScreenTitle : MenuScreen {
 
             case State.Delete:
                 foreach (var disk in profileDisks) {
-                    disk.animDeleting.play(looping: false);
+                    disk.animDeleting.play();
                     disk.buttonDelete.gameObject.SetActive(true);
                 }
                 buttonDelete.button.animOnMouseOverMode = AnimatedScreenButton.Mode.None;
-                animDelete.play(looping: false);
+                animDelete.play();
                 break;
 
             case State.Deleting:
@@ -266,7 +266,7 @@ public class MenuScreenTitle : MenuScreen {
 
         var disk = profileDisks[_iProfile];
         // The save is cleared only after the delete animation has fully played.
-        yield return disk.animDelete.playAndWait(looping: false);
+        yield return disk.animDelete.playAndWait();
 
         BtmGameSave.clearProfile(_iProfile);
 
@@ -364,7 +364,7 @@ public class MenuScreenTitle : MenuScreen {
     private void hideProfiles(int _selectedProfile, bool _instant = false) {
         for (int i = 0; i < profileDisks.Length; ++i) {
             if (i != _selectedProfile)
-                profileDisks[i].animShow.play(looping: true, forceRestart: _instant);
+                profileDisks[i].animShow.play(_instant: _instant);
         }
     }
     #endregion

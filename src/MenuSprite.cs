@@ -11,7 +11,7 @@ public PlaneXY sprite;
 protected override void Awake()
 {
 	base.Awake();
-	sprite.setParentColor(this);
+	setParentColor(sprite, this);
 }
 
 protected override void updateColor()

@@ -14,6 +14,10 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
 
+        // Unity's shortcut properties: the sibling component of that type, or null.
+        public Renderer renderer { get { return m_gameObject.renderer; } }
+        public Animation animation { get { return m_gameObject.GetComponent<Animation>(); } }
+
         // Whether the component counts as enabled for OnEnable/Update (Behaviour has a flag).
         internal virtual bool isEnabled { get { return true; } }
 

@@ -31,6 +31,8 @@ namespace UnityEngine
 
         //////////
         public Transform transform { get { return m_transform; } }
+        public GameObject gameObject { get { return this; } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
         //////////
         // ACTIVE

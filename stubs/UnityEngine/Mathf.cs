@@ -18,6 +18,7 @@ namespace UnityEngine
         public static float Cos(float _f) { return (float)Math.Cos(_f); }
         public static float Floor(float _f) { return (float)Math.Floor(_f); }
         public static int CeilToInt(float _f) { return (int)Math.Ceiling(_f); }
+        public static int FloorToInt(float _f) { return (int)Math.Floor(_f); }
         public static int RoundToInt(float _f) { return (int)Math.Round(_f, MidpointRounding.ToEven); }
 
         public static float Min(float _a, float _b) { return _a < _b ? _a : _b; }
