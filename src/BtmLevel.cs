@@ -1357,7 +1357,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
     /// <param name="_layer">Layer.</param>
     /// <param name="_x">The x world position.</param>
     /// <param name="_y">The y world position.</param>
-    public ActorBase GetActorAt(BtmLayer.eBtmLayerType _layer, float _x, float _y, FilterActorSearch _filterActorSearch)
+    public ActorBase GetActorAt(BtmLayer.eBtmLayerType _layer, float _x, float _y, FilterActorSearch _filterActorSearch = null)
     {
         int globalli, globalco;
         BtmGridUtil.GetCellID(_x, _y, out globalli, out globalco);
@@ -2339,7 +2339,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
 
     public delegate bool IsActorFilteredDelegate(ActorBase _actor);
 
-    public ActorBase GetFirstActorInDirection(int _globalLiID, int _globalCoID, int _dirx, int _diry, ActorBase _exclude, int _maxRangeOrZero, IsActorFilteredDelegate _isFilterActorOrNil, bool _bExcludeStartPoint, bool _bExludePlayerLayer = false, ActorBase _originActorOrNil = null)
+    public ActorBase GetFirstActorInDirection(int _globalLiID, int _globalCoID, int _dirx, int _diry, ActorBase _exclude, int _maxRangeOrZero, IsActorFilteredDelegate _isFilterActorOrNil, bool _bExcludeStartPoint = false, bool _bExludePlayerLayer = false, ActorBase _originActorOrNil = null)
     {
         ActorBase result = null;
 

@@ -42,7 +42,7 @@ public class FaceblockPopup:NotificationPopup {
 	void onPlayerTrigger(TriggerEventType _eventType, Psychobot _player) 
 	{
 		// Discoveries count only in Play mode; a null player or level lets the popup through.
-		if (_player != null && _player.Level != null && _player.Level.Type != BtmLevel.LevelMode.Play) return;
+		if (_player != null && _player.Level != null && _player.Level.Mode != BtmLevel.LevelMode.Play) return;
 
 		switch(_eventType) {
 			case TriggerEventType.DiscoverFence:

@@ -38,7 +38,7 @@ public class SwitchLinkFeedbackManager
         }
 
         BtmBlockSwitch.SwitchIconID id = _to.GetSwitchID();
-        if (id == BtmBlockSwitch.SwitchIconID.eNone)
+        if (id == BtmBlockSwitch.SwitchIconID.None)
         {
             return;
         }

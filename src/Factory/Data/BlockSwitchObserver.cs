@@ -14,5 +14,16 @@ namespace Factory.Data
 			_actor.StickE = BitConverter.ToBoolean(_bytes, 2);
 			_actor.StickW = BitConverter.ToBoolean(_bytes, 3);
 		}
+
+		public static byte[] toBinary(global::BlockSwitchObserver _actor)
+		{
+			return new byte[]
+			{
+				BitConverter.GetBytes(_actor.StickN)[0],
+				BitConverter.GetBytes(_actor.StickS)[0],
+				BitConverter.GetBytes(_actor.StickE)[0],
+				BitConverter.GetBytes(_actor.StickW)[0],
+			};
+		}
 	}
 }

@@ -16,5 +16,16 @@ namespace Factory.Data {
 			_actor.StickE = BitConverter.ToBoolean(_bytes, 7);
 			_actor.StickW = BitConverter.ToBoolean(_bytes, 8);
 		}
+
+		public static byte[] toBinary(global::Slime _actor) {
+			byte[] bytes = new byte[9];
+			BitConverter.GetBytes((int)_actor.SlimeElement).CopyTo(bytes, 0);
+			bytes[4] = BitConverter.GetBytes(_actor.StartLeft)[0];
+			bytes[5] = BitConverter.GetBytes(_actor.StickN)[0];
+			bytes[6] = BitConverter.GetBytes(_actor.StickS)[0];
+			bytes[7] = BitConverter.GetBytes(_actor.StickE)[0];
+			bytes[8] = BitConverter.GetBytes(_actor.StickW)[0];
+			return bytes;
+		}
 	}
 }

@@ -462,5 +462,120 @@ namespace Factory.Data
 				throw new Exception("unknown type " + _actorType);
 			}
 		}
+
+		/// <summary>
+		/// The settings bytes of an actor, written in the layout its reader's fromBinary reads; null
+		/// for an actor whose exact type has no id (it is stored without settings).
+		/// </summary>
+		public static byte[] toBinary(ActorBase _actor)
+		{
+			int id;
+			if (!TypeFactory.typeDictionary.TryGetValue(_actor.GetType(), out id))
+			{
+				return null;
+			}
+			return TypeFactory.toBinary(id, _actor);
+		}
+
+		public static byte[] toBinary(int _actorType, ActorBase _actor)
+		{
+			switch (_actorType)
+			{
+			case 0:
+				return BtmMoveTile.toBinary((global::BtmMoveTile)_actor);
+			case 1:
+				return BtmBlockBase.toBinary((global::BtmBlockBase)_actor);
+			case 2:
+				return BtmBlockSplit.toBinary((global::BtmBlockSplit)_actor);
+			case 3:
+				return BtmBlockSubActor.toBinary((global::BtmBlockSubActor)_actor);
+			case 4:
+				return BtmBlockBigMama.toBinary((global::BtmBlockBigMama)_actor);
+			case 5:
+				return BtmBlockCanon.toBinary((global::BtmBlockCanon)_actor);
+			case 6:
+				return BtmBlockCollector.toBinary((global::BtmBlockCollector)_actor);
+			case 7:
+				return BtmBlockDoorBase.toBinary((global::BtmBlockDoorBase)_actor);
+			case 8:
+				return BtmBlockDoorItem.toBinary((global::BtmBlockDoorItem)_actor);
+			case 9:
+				return BtmBlockFan.toBinary((global::BtmBlockFan)_actor);
+			case 10:
+				return BtmBlockGhostSwitch.toBinary((global::BtmBlockGhostSwitch)_actor);
+			case 11:
+				return BtmBlockKey.toBinary((global::BtmBlockKey)_actor);
+			case 12:
+				return BtmBlockLaserBase.toBinary((global::BtmBlockLaserBase)_actor);
+			case 13:
+				return BtmBlockLaserMirror.toBinary((global::BtmBlockLaserMirror)_actor);
+			case 14:
+				return BtmBlockMagnet.toBinary((global::BtmBlockMagnet)_actor);
+			case 15:
+				return BtmBlockManualBreak.toBinary((global::BtmBlockManualBreak)_actor);
+			case 16:
+				return BtmBlockManualSwitch.toBinary((global::BtmBlockManualSwitch)_actor);
+			case 17:
+				return BtmBlockMemory.toBinary((global::BtmBlockMemory)_actor);
+			case 18:
+				return BtmBlockPaint.toBinary((global::BtmBlockPaint)_actor);
+			case 19:
+				return BtmBlockPipe.toBinary((global::BtmBlockPipe)_actor);
+			case 20:
+				return BtmBlockPipeEntrance.toBinary((global::BtmBlockPipeEntrance)_actor);
+			case 21:
+				return BtmBlockProximitySwitch.toBinary((global::BtmBlockProximitySwitch)_actor);
+			case 22:
+				return BtmBlockReceiver.toBinary((global::BtmBlockReceiver)_actor);
+			case 23:
+				return BtmBlockSlime.toBinary((global::BtmBlockSlime)_actor);
+			case 24:
+				return BtmBlockSlimeRecycler.toBinary((global::BtmBlockSlimeRecycler)_actor);
+			case 25:
+				return BtmBlockSwitch.toBinary((global::BtmBlockSwitch)_actor);
+			case 26:
+				return BtmBlockVoid.toBinary((global::BtmBlockVoid)_actor);
+			case 27:
+				return BtmBlockBattery.toBinary((global::BtmBlockBattery)_actor);
+			case 28:
+				return BtmBlockElectric.toBinary((global::BtmBlockElectric)_actor);
+			case 29:
+				return BtmBlockElectricAntenna.toBinary((global::BtmBlockElectricAntenna)_actor);
+			case 30:
+				return BtmBlockElectricLink.toBinary((global::BtmBlockElectricLink)_actor);
+			case 31:
+				return BtmBlockInventoryCleaner.toBinary((global::BtmBlockInventoryCleaner)_actor);
+			case 32:
+				return BlockSwitchObserver.toBinary((global::BlockSwitchObserver)_actor);
+			case 33:
+				return OrientedBlockWithSwitchElectricBase.toBinary((global::OrientedBlockWithSwitchElectricBase)_actor);
+			case 34:
+				return Character.toBinary((global::Character)_actor);
+			case 35:
+				return Psychobot.toBinary((global::Psychobot)_actor);
+			case 36:
+				return Slime.toBinary((global::Slime)_actor);
+			case 37:
+				return RejectArrow.toBinary((global::RejectArrow)_actor);
+			case 38:
+				return ForegroundDecoratorSpawner.toBinary((global::ForegroundDecoratorSpawner)_actor);
+			case 39:
+				return ScreenBackgroundSpawner.toBinary((global::ScreenBackgroundSpawner)_actor);
+			case 40:
+				return ActorBaseRegister.toBinary((global::ActorBaseRegister)_actor);
+			case 41:
+				return BtmBlockTrigger.toBinary((global::BtmBlockTrigger)_actor);
+			case 42:
+				return InvisibleBlockBase.toBinary((global::InvisibleBlockBase)_actor);
+			case 43:
+				return PlayerSpawn.toBinary((global::PlayerSpawn)_actor);
+			case 44:
+				return Portal.toBinary((global::Portal)_actor);
+			case 45:
+				return PortalExit.toBinary((global::PortalExit)_actor);
+			default:
+				throw new Exception("unknown type " + _actorType);
+			}
+		}
 	}
 }

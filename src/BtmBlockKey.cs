@@ -1,0 +1,63 @@
+/// <summary>
+/// The bonus key block of a level, a collectable of the meta game. The level keeps it
+/// (BtmLevel.AddKeyBlock); once the robot's beam has taken it, it is out of the level and its Level
+/// is null, which BtmLevel.AllCollectableInInventory counts on. The rewind can bring it back into its
+/// level.
+/// </summary>
+public class BtmBlockKey : BtmBlockBase
+{
+    protected BtmLevel m_collectedFromLevel;
+
+    //////////
+    public override void Start()
+    {
+        base.Start();
+        if (m_level != null)
+        {
+            m_level.AddKeyBlock(this);
+        }
+    }
+
+    //////////
+    /// <summary>
+    /// Taken by the beam: the block leaves its level.
+    /// </summary>
+    protected override void _onAttracted()
+    {
+        base._onAttracted();
+        if (m_level != null)
+        {
+            m_collectedFromLevel = m_level;
+            m_level = null;
+        }
+    }
+
+    //////////
+    protected void _backToLevel()
+    {
+        if (m_level == null && m_collectedFromLevel != null)
+        {
+            m_level = m_collectedFromLevel;
+        }
+    }
+
+    //////////
+    public override void RejectFromInventory(ActorBase _rejecter, float _x, float _y)
+    {
+        _backToLevel();
+        base.RejectFromInventory(_rejecter, _x, _y);
+    }
+
+    //////////
+    /// <summary>
+    /// A frame from before the block was taken puts it back into its level.
+    /// </summary>
+    public override void Load(object _frame)
+    {
+        if (!((ActorFrameArchive)_frame).isInInventory)
+        {
+            _backToLevel();
+        }
+        base.Load(_frame);
+    }
+}

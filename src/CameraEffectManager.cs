@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CameraEffectManager : BaseMonoBehaviour
+{
+	protected void Awake()
+	{
+		Manager.camera = this;
+	}
+}

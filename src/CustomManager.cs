@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CustomManager : BaseMonoBehaviour
+{
+	protected void Awake()
+	{
+		Manager.custom = this;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UpdateManager : BaseMonoBehaviour
+{
+	protected void Awake()
+	{
+		Manager.update = this;
+	}
+}
