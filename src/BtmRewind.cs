@@ -27,7 +27,7 @@ public class BtmRewind : MonoBehaviour
 	public float rewindAcceleration = 1f;
 
 
-	List<Archive>                    archives;
+	List<Archive>                    archives = new List<Archive>();
 	Dictionary<ActorBase, object> pinnedFrames;
 	int                           maxRecordFrameCount;
 	int                           gameFrameCount;
