@@ -6,8 +6,8 @@ using UnityEngine;
 /// The robot's inventory: the blocks its beam pulled in, last in first out over BtmBlockInventory
 /// (the palette ids) with the actors themselves beside them, and the meta-game collectables of the
 /// level (memory blocks, bonus key), which take no room. The rewind archives it (instance is the
-/// stack of the robot made last). Also blinks the inventory when a grab is refused for lack of
-/// room.
+/// stack of the robot last placed in a level). Also blinks the inventory when a grab is refused
+/// for lack of room.
 /// </summary>
 public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
 {
@@ -19,8 +19,7 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
     public static BtmAlimentaryStack instance = null;
 
     /// <summary>
-    /// The collected actors in the order of the id stack (bottom first); null for an id added
-    /// without an actor.
+    /// The collected actors in the order of the id stack (bottom first).
     /// </summary>
     protected List<ActorBase> m_actors = new List<ActorBase>(10);
 
@@ -35,7 +34,6 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
     public BtmAlimentaryStack(Psychobot _owner)
         : base(_owner)
     {
-        instance = this;
     }
 
     #region blocks
@@ -111,12 +109,6 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
     }
 
     //////////
-    public new bool AddItem(int _ID)
-    {
-        return _add(_ID, null);
-    }
-
-    //////////
     /// <summary>
     /// The actor on top of the stack, null when empty.
     /// </summary>
@@ -127,7 +119,7 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
 
     //////////
     /// <summary>
-    /// Takes the top of the stack off; gives its actor (null when empty or added without one).
+    /// Takes the top of the stack off; gives its actor (null when empty).
     /// </summary>
     public ActorBase PopLastActor()
     {
@@ -137,6 +129,9 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
     }
 
     //////////
+    /// <summary>
+    /// The id stack's pop, keeping the actors in step.
+    /// </summary>
     public new int PopItem()
     {
         if (m_actors.Count > 0)
@@ -144,13 +139,6 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
             m_actors.RemoveAt(m_actors.Count - 1);
         }
         return base.PopItem();
-    }
-
-    //////////
-    public new void Clear()
-    {
-        m_actors.Clear();
-        base.Clear();
     }
 
     //////////

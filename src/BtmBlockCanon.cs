@@ -23,7 +23,6 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
     protected CircleTrail m_trail;
     protected bool m_bRegisteredBlockMove;
     protected bool m_bEmptyShown;
-    protected bool m_bCenterShown;
 
     //////////
     [BtmEditorDataAttribute("Mode", "Auto: shoots by itself, Manu: when touched, Multi: by itself, several blocks at once")]
@@ -94,17 +93,17 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
     }
 
     //////////
-    protected bool _shoot()
+    protected void _shoot()
     {
         BtmBlockBase block = _frontBlock();
         if (block == null)
         {
-            return false;
+            return;
         }
         block.MagnetMove(DeviceDirX, DeviceDirY);
         if (block.State != BtmBlockBase.eBlockState.BS_MagnetGroupFlying)
         {
-            return false;
+            return;
         }
         m_projectiles.Add(block);
         m_reloadTime = BtmGameplayTable.Current.CanonTimeReject;
@@ -121,7 +120,6 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
             m_trail.SetTarget(block, 0, 0, 0, 0);
             m_trail.Show();
         }
-        return true;
     }
 
     //////////
@@ -195,9 +193,8 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
             return;
         }
         bool bEmpty = _frontBlock() == null;
-        if (_bForce || !m_bCenterShown || bEmpty != m_bEmptyShown)
+        if (_bForce || bEmpty != m_bEmptyShown)
         {
-            m_bCenterShown = true;
             m_bEmptyShown = bEmpty;
             m_canonOrNil.PlayCenterAnim(m_mode, bEmpty);
         }

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A switch that senses what comes next to it: an actor reaching a cell beside one of its activable
-/// sides (m_activableDirs) activates that side, and the side goes off when the last one leaves. The
+/// sides (m_activableDirs), or running into it there, activates that side, and the side goes off
+/// when the last one has left. The
 /// switch is active while all its activable sides are. With ToggleActivation each arrival turns
 /// the side over instead; with OneShotActivation a side once activated stays so.
 /// </summary>
@@ -14,9 +15,68 @@ public class BtmBlockProximitySwitch : BtmBlockSwitch
     //////////
     public override void OnContactGridAlign(ActorBase _other, int _dirx, int _diry)
     {
-        bool bNew = _other != null && !m_contactSides.ContainsKey(_other) && (_dirx != 0 || _diry != 0);
         base.OnContactGridAlign(_other, _dirx, _diry);
-        if (!bNew)
+        _beginContact(_other, _dirx, _diry);
+    }
+
+    //////////
+    /// <summary>
+    /// Something ran into the switch: it is beside it as well.
+    /// </summary>
+    public override void OnContact(ActorBase _other, int _dirx, int _diry)
+    {
+        base.OnContact(_other, _dirx, _diry);
+        if (_other != null && _dirx == 0 && _diry == 0)
+        {
+            DxDyFromMove(_other.x - m_x, _other.y - m_y, out _dirx, out _diry);
+        }
+        _beginContact(_other, _dirx, _diry);
+    }
+
+    //////////
+    public override void OnContactGridAlignEnd(ActorBase _other, int _dirx, int _diry)
+    {
+        base.OnContactGridAlignEnd(_other, _dirx, _diry);
+        _endContact(_other);
+    }
+
+    //////////
+    /// <summary>
+    /// A contact that got no end message ends once its actor is no longer beside that side.
+    /// </summary>
+    public override void TacUpdate()
+    {
+        base.TacUpdate();
+        if (m_contactSides.Count == 0)
+        {
+            return;
+        }
+        List<ActorBase> gone = null;
+        foreach (KeyValuePair<ActorBase, int> contact in m_contactSides)
+        {
+            ActorBase other = contact.Key;
+            if (other == null || !other.isAlive || other.GlobalCoID != GlobalCoID + Neighbour[contact.Value, 0] || other.GlobalLiID != GlobalLiID + Neighbour[contact.Value, 1])
+            {
+                if (gone == null)
+                {
+                    gone = new List<ActorBase>();
+                }
+                gone.Add(other);
+            }
+        }
+        if (gone != null)
+        {
+            for (int i = 0; i < gone.Count; ++i)
+            {
+                _endContact(gone[i]);
+            }
+        }
+    }
+
+    //////////
+    protected void _beginContact(ActorBase _other, int _dirx, int _diry)
+    {
+        if (_other == null || _other == this || (_dirx == 0 && _diry == 0) || m_contactSides.ContainsKey(_other))
         {
             return;
         }
@@ -26,11 +86,10 @@ public class BtmBlockProximitySwitch : BtmBlockSwitch
     }
 
     //////////
-    public override void OnContactGridAlignEnd(ActorBase _other, int _dirx, int _diry)
+    protected void _endContact(ActorBase _other)
     {
-        base.OnContactGridAlignEnd(_other, _dirx, _diry);
         int side;
-        if (_other == null || !m_contactSides.TryGetValue(_other, out side))
+        if ((object)_other == null || !m_contactSides.TryGetValue(_other, out side))
         {
             return;
         }

@@ -48,8 +48,14 @@ public class Character : ActorBase
     private readonly BtmLevel.OnCollide _onBaseCollideXDelegate;
 
     //////////
+    /// <summary>
+    /// A character is a little narrower than a cell: BtmLevel.CollideWithLayer lets nothing fall
+    /// past a box it touches by an edge, so a full-width character could not drop into a one-cell
+    /// hole.
+    /// </summary>
     public Character()
     {
+        m_width = 0.9f;
         _onBaseCollideXDelegate = _onBaseCollideX;
     }
 

@@ -189,6 +189,7 @@ public class Psychobot : Character
             return;
         }
 
+        BtmAlimentaryStack.instance = m_inventory;
         BtmMain main = BtmMain.Instance;
         if (!m_bInPlayerManager && main != null && main.PlayerManager != null)
         {
@@ -335,7 +336,8 @@ public class Psychobot : Character
     //////////
     public override void TacUpdate()
     {
-        if (!m_bPaused && m_bAlive && m_moveState == eMoveState.Idle && _inputAllowed() && Manager.action.rewind.isPressed && BtmRewind.instance != null)
+        // Also when the robot is gone: the rewind is what brings it back.
+        if (!m_bPaused && _levelInputAllowed() && Manager.action.rewind.isPressed && BtmRewind.instance != null)
         {
             BtmRewind.instance.undoUntilLastKeyframe();
         }
@@ -447,7 +449,13 @@ public class Psychobot : Character
     /// </summary>
     private bool _inputAllowed()
     {
-        if (Manager.action == null || m_level == null || !m_bVisible || !m_bAlive)
+        return m_bVisible && m_bAlive && _levelInputAllowed();
+    }
+
+    //////////
+    private bool _levelInputAllowed()
+    {
+        if (Manager.action == null || m_level == null)
         {
             return false;
         }
@@ -701,7 +709,8 @@ public class Psychobot : Character
     /// </summary>
     private void _tryDrop()
     {
-        if (!m_inventory.HaveItem())
+        ActorBase actor = m_inventory.PeekLastActor();
+        if (actor == null)
         {
             return;
         }
@@ -714,23 +723,10 @@ public class Psychobot : Character
         }
 
         _markKeyFrame();
-        ActorBase actor = m_inventory.PeekLastActor();
-        int id = m_inventory.PopItem();
+        m_inventory.PopItem();
         float tx, ty;
         BtmGridUtil.SnapToGrid(li, co, out tx, out ty);
-        if (actor != null)
-        {
-            actor.RejectFromInventory(this, tx, ty);
-        }
-        else
-        {
-            // Taken in by id only: a new block of that slot comes out, and the rewind follows it.
-            actor = BtmFactory.CreateActor(id, tx, ty, m_level, BtmLayer.eBtmLayerType.BLT_Physics, true, true);
-            if (actor != null && BtmRewind.instance != null)
-            {
-                BtmRewind.instance.ManuallyAddArchive(actor);
-            }
-        }
+        actor.RejectFromInventory(this, tx, ty);
 
         BtmBlockBase block = actor as BtmBlockBase;
         if (m_shield != null && block != null)
@@ -985,13 +981,17 @@ public class Psychobot : Character
     /// </summary>
     public bool IsStuck()
     {
-        if (m_level == null || !m_bVisible)
+        if (m_level == null)
         {
             return false;
         }
         if (!m_bAlive)
         {
             return true;
+        }
+        if (!m_bVisible)
+        {
+            return false;
         }
         if (m_moveState != eMoveState.Idle || m_portalGrabber != null || (object)m_grabbedActor != null)
         {

@@ -103,6 +103,7 @@ public class QualitySettingsManager : BaseMonoBehaviour
 
 	private static void apply(int _iLevel)
 	{
+		QualitySettings.SetQualityLevel(_iLevel);
 	}
 
 	private static void apply(QualityLevel _customLevel)
