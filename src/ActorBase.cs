@@ -1393,6 +1393,21 @@ public class ActorBase : MonoBehaviour, IArchivable
         m_bInInventory = false;
         sx = 1.0f;
         sy = 1.0f;
+        _placeBackInLevel(_x, _y);
+        if (m_level != null)
+        {
+            _addToTacUpdate();
+        }
+        _recomputeDepthPositionning();
+    }
+
+    //////////
+    /// <summary>
+    /// Puts the actor in the cell at the world point (_x, _y): alive again (GppUndestroy) if it was
+    /// destroyed, otherwise shown and registered there.
+    /// </summary>
+    protected void _placeBackInLevel(float _x, float _y)
+    {
         _setPosition(_x, _y, false);
         BtmGridUtil.GetCellID(m_x, m_y, out m_globalCellID);
         if (!m_bAlive)
@@ -1404,11 +1419,6 @@ public class ActorBase : MonoBehaviour, IArchivable
             Visible = true;
             _register();
         }
-        if (m_level != null)
-        {
-            _addToTacUpdate();
-        }
-        _recomputeDepthPositionning();
     }
 
     #endregion

@@ -79,6 +79,9 @@ public class BtmBlockBase : ActorBase
     protected float m_moveDx;
     protected float m_moveDy;
 
+    protected bool m_bRegisteredBlockMove;
+    protected BtmLevel m_collectedFromLevel;
+
     protected delegate void StateDelegate(float _dt);
     protected StateDelegate m_stateDelegate;
 
@@ -275,6 +278,7 @@ public class BtmBlockBase : ActorBase
     //////////
     protected override void OnDestroy()
     {
+        _unregisterBlockMove();
         if (m_group != null)
         {
             m_group.RemoveFromGroup(this);
@@ -285,6 +289,7 @@ public class BtmBlockBase : ActorBase
     //////////
     public override void OnEditiorDestroyed()
     {
+        _unregisterBlockMove();
         base.OnEditiorDestroyed();
         if (m_group != null)
         {
@@ -817,6 +822,30 @@ public class BtmBlockBase : ActorBase
     {
         base._onAttracted();
         TriggerCheckStickThisFrameAround();
+        if (LeavesLevelWhenCollected && m_level != null)
+        {
+            m_collectedFromLevel = m_level;
+            m_level = null;
+        }
+    }
+
+    //////////
+    /// <summary>
+    /// Whether the beam takes the block out of its level (the collectables of the meta game: key and
+    /// memory blocks; their Level is then null, which BtmLevel.AllCollectableInInventory counts on).
+    /// </summary>
+    protected virtual bool LeavesLevelWhenCollected
+    {
+        get { return false; }
+    }
+
+    //////////
+    protected void _backToLevel()
+    {
+        if (m_level == null && m_collectedFromLevel != null)
+        {
+            m_level = m_collectedFromLevel;
+        }
     }
 
     //////////
@@ -826,6 +855,7 @@ public class BtmBlockBase : ActorBase
     /// </summary>
     public override void RejectFromInventory(ActorBase _rejecter, float _x, float _y)
     {
+        _backToLevel();
         base.RejectFromInventory(_rejecter, _x, _y);
         m_dirx = 0;
         m_diry = 0;
@@ -848,6 +878,55 @@ public class BtmBlockBase : ActorBase
         {
             _stopAttraction(false);
         }
+    }
+
+    #endregion
+
+    #region block move handler
+
+    //////////
+    /// <summary>
+    /// For the blocks that are an IBlockMoveHandler: the block manager asks them while they are alive
+    /// in play (OnDestroy and OnEditiorDestroyed take them off).
+    /// </summary>
+    protected void _registerBlockMove()
+    {
+        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode() && m_bAlive)
+        {
+            m_bRegisteredBlockMove = true;
+            m_level.BlockManager.AddBlockMoveHandler((IBlockMoveHandler)this);
+        }
+    }
+
+    //////////
+    protected void _unregisterBlockMove()
+    {
+        if (m_bRegisteredBlockMove)
+        {
+            m_bRegisteredBlockMove = false;
+            if (m_level != null && m_level.BlockManager != null)
+            {
+                m_level.BlockManager.RemoveBlockMoveHandler((IBlockMoveHandler)this);
+            }
+        }
+    }
+
+    //////////
+    /// <summary>
+    /// Most handlers reach cells that never change (or follow their blocks in their update).
+    /// </summary>
+    public virtual void UpdateHandleBlockMoveArea()
+    {
+        // Nothing to find again: the area stays where the handler put it.
+    }
+
+    //////////
+    /// <summary>
+    /// Most handlers move blocks and leave their material alone.
+    /// </summary>
+    public virtual bool CanTriggerMaterialChange(BtmBlockBase _block)
+    {
+        return false;
     }
 
     #endregion
@@ -924,6 +1003,11 @@ public class BtmBlockBase : ActorBase
     //////////
     public override void Load(object _frame)
     {
+        // A frame from before a key or memory block was taken puts it back into its level.
+        if (m_collectedFromLevel != null && !((ActorFrameArchive)_frame).isInInventory)
+        {
+            _backToLevel();
+        }
         base.Load(_frame);
         FrameArchive frame = (FrameArchive)_frame;
         m_state = frame.state;

@@ -21,7 +21,6 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
     protected List<BtmBlockBase> m_projectiles = new List<BtmBlockBase>();
     protected float m_reloadTime;
     protected CircleTrail m_trail;
-    protected bool m_bRegisteredBlockMove;
     protected bool m_bEmptyShown;
 
     //////////
@@ -233,41 +232,6 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
     #region block move handler
 
     //////////
-    protected void _registerBlockMove()
-    {
-        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode() && m_bAlive)
-        {
-            m_bRegisteredBlockMove = true;
-            m_level.BlockManager.AddBlockMoveHandler(this);
-        }
-    }
-
-    //////////
-    protected void _unregisterBlockMove()
-    {
-        if (m_bRegisteredBlockMove)
-        {
-            m_bRegisteredBlockMove = false;
-            if (m_level != null && m_level.BlockManager != null)
-            {
-                m_level.BlockManager.RemoveBlockMoveHandler(this);
-            }
-        }
-    }
-
-    //////////
-    public void UpdateHandleBlockMoveArea()
-    {
-        // The projectiles are followed in the update.
-    }
-
-    //////////
-    public bool CanTriggerMaterialChange(BtmBlockBase _block)
-    {
-        return false;
-    }
-
-    //////////
     /// <summary>
     /// A projectile goes on along the canon's direction: it neither falls nor turns on its way.
     /// </summary>
@@ -329,20 +293,6 @@ public class BtmBlockCanon : OrientedBlockWithSwitchElectricBase, IBlockMoveHand
     {
         base.OnGppUndestroy();
         _registerBlockMove();
-    }
-
-    //////////
-    public override void OnEditiorDestroyed()
-    {
-        _unregisterBlockMove();
-        base.OnEditiorDestroyed();
-    }
-
-    //////////
-    protected override void OnDestroy()
-    {
-        _unregisterBlockMove();
-        base.OnDestroy();
     }
 
     //////////

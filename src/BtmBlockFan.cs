@@ -23,7 +23,6 @@ public class BtmBlockFan : OrientedBlockWithSwitchElectricBase, IBlockMoveHandle
     protected Color m_windColor = Color.white;
 
     protected ZenritroWindArea m_windArea;
-    protected bool m_bRegisteredBlockMove;
     protected float m_shakeTime;
     protected Vector3 m_shakeRootRest;
 
@@ -114,44 +113,12 @@ public class BtmBlockFan : OrientedBlockWithSwitchElectricBase, IBlockMoveHandle
     #region block move handler
 
     //////////
-    protected void _registerBlockMove()
-    {
-        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode() && m_bAlive)
-        {
-            m_bRegisteredBlockMove = true;
-            m_level.BlockManager.AddBlockMoveHandler(this);
-        }
-    }
-
-    //////////
-    protected void _unregisterBlockMove()
-    {
-        if (m_bRegisteredBlockMove)
-        {
-            m_bRegisteredBlockMove = false;
-            if (m_level != null && m_level.BlockManager != null)
-            {
-                m_level.BlockManager.RemoveBlockMoveHandler(this);
-            }
-        }
-    }
-
-    //////////
-    public void UpdateHandleBlockMoveArea()
+    public override void UpdateHandleBlockMoveArea()
     {
         if (m_windArea != null && m_windArea.Visible)
         {
             m_windArea.UpdateHandleBlockMoveArea();
         }
-    }
-
-    //////////
-    /// <summary>
-    /// The wind moves blocks but never changes what they are made of.
-    /// </summary>
-    public bool CanTriggerMaterialChange(BtmBlockBase _block)
-    {
-        return false;
     }
 
     //////////
@@ -200,15 +167,7 @@ public class BtmBlockFan : OrientedBlockWithSwitchElectricBase, IBlockMoveHandle
         {
             m_windArea.Stop();
         }
-        _unregisterBlockMove();
         base.OnEditiorDestroyed();
-    }
-
-    //////////
-    protected override void OnDestroy()
-    {
-        _unregisterBlockMove();
-        base.OnDestroy();
     }
 
     #endregion

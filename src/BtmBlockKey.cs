@@ -6,8 +6,6 @@
 /// </summary>
 public class BtmBlockKey : BtmBlockBase
 {
-    protected BtmLevel m_collectedFromLevel;
-
     //////////
     public override void Start()
     {
@@ -19,45 +17,8 @@ public class BtmBlockKey : BtmBlockBase
     }
 
     //////////
-    /// <summary>
-    /// Taken by the beam: the block leaves its level.
-    /// </summary>
-    protected override void _onAttracted()
+    protected override bool LeavesLevelWhenCollected
     {
-        base._onAttracted();
-        if (m_level != null)
-        {
-            m_collectedFromLevel = m_level;
-            m_level = null;
-        }
-    }
-
-    //////////
-    protected void _backToLevel()
-    {
-        if (m_level == null && m_collectedFromLevel != null)
-        {
-            m_level = m_collectedFromLevel;
-        }
-    }
-
-    //////////
-    public override void RejectFromInventory(ActorBase _rejecter, float _x, float _y)
-    {
-        _backToLevel();
-        base.RejectFromInventory(_rejecter, _x, _y);
-    }
-
-    //////////
-    /// <summary>
-    /// A frame from before the block was taken puts it back into its level.
-    /// </summary>
-    public override void Load(object _frame)
-    {
-        if (!((ActorFrameArchive)_frame).isInInventory)
-        {
-            _backToLevel();
-        }
-        base.Load(_frame);
+        get { return true; }
     }
 }

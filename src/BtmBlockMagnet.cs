@@ -18,7 +18,6 @@ public class BtmBlockMagnet : OrientedBlockWithSwitchElectricBase, IBlockMoveHan
 
     protected BtmBlockBase m_target;
     protected CircleTrail m_trail;
-    protected bool m_bRegisteredBlockMove;
 
     private static readonly BtmLevel.IsActorFilteredDelegate s_throughFilter = _isPullGoingThrough;
 
@@ -127,38 +126,9 @@ public class BtmBlockMagnet : OrientedBlockWithSwitchElectricBase, IBlockMoveHan
     #region block move handler
 
     //////////
-    protected void _registerBlockMove()
-    {
-        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode() && m_bAlive)
-        {
-            m_bRegisteredBlockMove = true;
-            m_level.BlockManager.AddBlockMoveHandler(this);
-        }
-    }
-
-    //////////
-    protected void _unregisterBlockMove()
-    {
-        if (m_bRegisteredBlockMove)
-        {
-            m_bRegisteredBlockMove = false;
-            if (m_level != null && m_level.BlockManager != null)
-            {
-                m_level.BlockManager.RemoveBlockMoveHandler(this);
-            }
-        }
-    }
-
-    //////////
-    public void UpdateHandleBlockMoveArea()
+    public override void UpdateHandleBlockMoveArea()
     {
         _setTarget(_findTarget());
-    }
-
-    //////////
-    public bool CanTriggerMaterialChange(BtmBlockBase _block)
-    {
-        return false;
     }
 
     //////////
@@ -204,20 +174,6 @@ public class BtmBlockMagnet : OrientedBlockWithSwitchElectricBase, IBlockMoveHan
     {
         base.OnGppUndestroy();
         _registerBlockMove();
-    }
-
-    //////////
-    public override void OnEditiorDestroyed()
-    {
-        _unregisterBlockMove();
-        base.OnEditiorDestroyed();
-    }
-
-    //////////
-    protected override void OnDestroy()
-    {
-        _unregisterBlockMove();
-        base.OnDestroy();
     }
 
     #endregion

@@ -21,8 +21,6 @@ public class BtmBlockMemory : BtmBlockBase
     [SerializeField]
     protected eMemoryType m_memoryType = eMemoryType.Memory1;
 
-    protected BtmLevel m_collectedFromLevel;
-
     //////////
     public eMemoryType MemoryType
     {
@@ -44,45 +42,8 @@ public class BtmBlockMemory : BtmBlockBase
     }
 
     //////////
-    /// <summary>
-    /// Taken by the beam: the block leaves its level.
-    /// </summary>
-    protected override void _onAttracted()
+    protected override bool LeavesLevelWhenCollected
     {
-        base._onAttracted();
-        if (m_level != null)
-        {
-            m_collectedFromLevel = m_level;
-            m_level = null;
-        }
-    }
-
-    //////////
-    protected void _backToLevel()
-    {
-        if (m_level == null && m_collectedFromLevel != null)
-        {
-            m_level = m_collectedFromLevel;
-        }
-    }
-
-    //////////
-    public override void RejectFromInventory(ActorBase _rejecter, float _x, float _y)
-    {
-        _backToLevel();
-        base.RejectFromInventory(_rejecter, _x, _y);
-    }
-
-    //////////
-    /// <summary>
-    /// A frame from before the block was taken puts it back into its level.
-    /// </summary>
-    public override void Load(object _frame)
-    {
-        if (!((ActorFrameArchive)_frame).isInInventory)
-        {
-            _backToLevel();
-        }
-        base.Load(_frame);
+        get { return true; }
     }
 }

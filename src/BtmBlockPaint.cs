@@ -13,8 +13,6 @@ public class BtmBlockPaint : BtmBlockBase, IBlockMoveHandler
     [SerializeField, HideInInspector]
     protected eMaterial m_paintMaterial = eMaterial.Wood;
 
-    protected bool m_bRegisteredBlockMove;
-
     // the blocks painted, in order, with the material each had before
     protected List<BtmBlockBase> m_painted = new List<BtmBlockBase>();
     protected List<eMaterial> m_paintedFrom = new List<eMaterial>();
@@ -31,39 +29,16 @@ public class BtmBlockPaint : BtmBlockBase, IBlockMoveHandler
     public override void Start()
     {
         base.Start();
-        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode())
-        {
-            m_bRegisteredBlockMove = true;
-            m_level.BlockManager.AddBlockMoveHandler(this);
-        }
-    }
-
-    //////////
-    protected void _unregisterBlockMove()
-    {
-        if (m_bRegisteredBlockMove)
-        {
-            m_bRegisteredBlockMove = false;
-            if (m_level != null && m_level.BlockManager != null)
-            {
-                m_level.BlockManager.RemoveBlockMoveHandler(this);
-            }
-        }
+        _registerBlockMove();
     }
 
     #region block move handler
 
     //////////
-    public void UpdateHandleBlockMoveArea()
-    {
-        // The paint reaches the four cells beside it, which never change.
-    }
-
-    //////////
     /// <summary>
     /// A block that reached a cell beside the paint takes its material.
     /// </summary>
-    public bool CanTriggerMaterialChange(BtmBlockBase _block)
+    public override bool CanTriggerMaterialChange(BtmBlockBase _block)
     {
         if (!m_bAlive || m_bInInventory || !m_bRegistered || _block == null || _block == this || !_block.isAlive)
         {
@@ -136,25 +111,7 @@ public class BtmBlockPaint : BtmBlockBase, IBlockMoveHandler
     protected override void OnGppUndestroy()
     {
         base.OnGppUndestroy();
-        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode())
-        {
-            m_bRegisteredBlockMove = true;
-            m_level.BlockManager.AddBlockMoveHandler(this);
-        }
-    }
-
-    //////////
-    public override void OnEditiorDestroyed()
-    {
-        _unregisterBlockMove();
-        base.OnEditiorDestroyed();
-    }
-
-    //////////
-    protected override void OnDestroy()
-    {
-        _unregisterBlockMove();
-        base.OnDestroy();
+        _registerBlockMove();
     }
 
     #endregion

@@ -13,8 +13,6 @@ public class BtmBlockPipeEntrance : BtmBlockBase, IBlockMoveHandler
     [SerializeField, HideInInspector]
     protected eDirection m_orientation = eDirection.North;
 
-    protected bool m_bRegisteredBlockMove;
-
     // the block travelling from this entrance, the pipes on its way and where it comes out
     protected BtmBlockBase m_traveller;
     protected List<BtmBlockPipe> m_travelPipes = new List<BtmBlockPipe>();
@@ -214,41 +212,6 @@ public class BtmBlockPipeEntrance : BtmBlockBase, IBlockMoveHandler
     #region block move handler
 
     //////////
-    protected void _registerBlockMove()
-    {
-        if (!m_bRegisteredBlockMove && m_level != null && !m_level.IsInEditMode() && m_bAlive)
-        {
-            m_bRegisteredBlockMove = true;
-            m_level.BlockManager.AddBlockMoveHandler(this);
-        }
-    }
-
-    //////////
-    protected void _unregisterBlockMove()
-    {
-        if (m_bRegisteredBlockMove)
-        {
-            m_bRegisteredBlockMove = false;
-            if (m_level != null && m_level.BlockManager != null)
-            {
-                m_level.BlockManager.RemoveBlockMoveHandler(this);
-            }
-        }
-    }
-
-    //////////
-    public void UpdateHandleBlockMoveArea()
-    {
-        // The area of the mouth is the one cell in front of it, which never changes.
-    }
-
-    //////////
-    public bool CanTriggerMaterialChange(BtmBlockBase _block)
-    {
-        return false;
-    }
-
-    //////////
     /// <summary>
     /// A block in front of the mouth moving toward it goes in.
     /// </summary>
@@ -307,17 +270,9 @@ public class BtmBlockPipeEntrance : BtmBlockBase, IBlockMoveHandler
     }
 
     //////////
-    public override void OnEditiorDestroyed()
-    {
-        _unregisterBlockMove();
-        base.OnEditiorDestroyed();
-    }
-
-    //////////
     protected override void OnDestroy()
     {
         _endTravel();
-        _unregisterBlockMove();
         base.OnDestroy();
     }
 

@@ -34,17 +34,7 @@ public class BtmBlockSlime : BtmBlockBase
         m_dirx = 0;
         m_diry = 0;
         m_bInInventory = false;
-        _setPosition(x, y, false);
-        BtmGridUtil.GetCellID(m_x, m_y, out m_globalCellID);
-        if (!m_bAlive)
-        {
-            GppUndestroy();
-        }
-        else
-        {
-            Visible = true;
-            _register();
-        }
+        _placeBackInLevel(x, y);
         _goToState(eBlockState.BS_Standing, eBlockState.BS_Unkown, false);
         if (m_level != null && !m_level.IsInEditMode())
         {

@@ -17,13 +17,7 @@ namespace Factory.Data
 
 		public static byte[] toBinary(global::ActorBaseRegister _actor)
 		{
-			return new byte[]
-			{
-				BitConverter.GetBytes(_actor.StickN)[0],
-				BitConverter.GetBytes(_actor.StickS)[0],
-				BitConverter.GetBytes(_actor.StickE)[0],
-				BitConverter.GetBytes(_actor.StickW)[0],
-			};
+			return BtmBlockBase.toBinary(_actor);
 		}
 	}
 }

@@ -30,14 +30,7 @@ namespace Factory.Data
 			bytes[0] = BitConverter.GetBytes(_actor.StartsCharged)[0];
 			bytes[1] = BitConverter.GetBytes(_actor.CanBeUncharged)[0];
 			BitConverter.GetBytes(_actor.ToggleFreq).CopyTo(bytes, 2);
-			bytes[6] = BitConverter.GetBytes(_actor.ConnectorN)[0];
-			bytes[7] = BitConverter.GetBytes(_actor.ConnectorS)[0];
-			bytes[8] = BitConverter.GetBytes(_actor.ConnectorW)[0];
-			bytes[9] = BitConverter.GetBytes(_actor.ConnectorE)[0];
-			bytes[10] = BitConverter.GetBytes(_actor.StickN)[0];
-			bytes[11] = BitConverter.GetBytes(_actor.StickS)[0];
-			bytes[12] = BitConverter.GetBytes(_actor.StickE)[0];
-			bytes[13] = BitConverter.GetBytes(_actor.StickW)[0];
+			BtmBlockElectric.toBinary(_actor).CopyTo(bytes, 6);
 			return bytes;
 		}
 	}

@@ -11,14 +11,28 @@ namespace Factory.Data
 	{
 		public static void fromBinary(global::BtmBlockElectric _actor, byte[] _bytes)
 		{
-			_actor.ConnectorN = BitConverter.ToBoolean(_bytes, 0);
-			_actor.ConnectorS = BitConverter.ToBoolean(_bytes, 1);
-			_actor.ConnectorW = BitConverter.ToBoolean(_bytes, 2);
-			_actor.ConnectorE = BitConverter.ToBoolean(_bytes, 3);
-			_actor.StickN = BitConverter.ToBoolean(_bytes, 4);
-			_actor.StickS = BitConverter.ToBoolean(_bytes, 5);
-			_actor.StickE = BitConverter.ToBoolean(_bytes, 6);
-			_actor.StickW = BitConverter.ToBoolean(_bytes, 7);
+			fromBinary(_actor, _bytes, 0);
+		}
+
+		/// <summary>
+		/// The connectors and sticks of any electric block's record, from _offset (8 bytes).
+		/// </summary>
+		public static void fromBinary(global::BtmBlockElectric _actor, byte[] _bytes, int _offset)
+		{
+			_actor.ConnectorN = BitConverter.ToBoolean(_bytes, _offset);
+			_actor.ConnectorS = BitConverter.ToBoolean(_bytes, _offset + 1);
+			_actor.ConnectorW = BitConverter.ToBoolean(_bytes, _offset + 2);
+			_actor.ConnectorE = BitConverter.ToBoolean(_bytes, _offset + 3);
+			BtmBlockBase.readSticks(_actor, _bytes, _offset + 4);
+		}
+
+		public static void write(BinaryWriter _writer, global::BtmBlockElectric _actor)
+		{
+			_writer.Write(_actor.ConnectorN);
+			_writer.Write(_actor.ConnectorS);
+			_writer.Write(_actor.ConnectorW);
+			_writer.Write(_actor.ConnectorE);
+			BtmBlockBase.writeSticks(_writer, _actor);
 		}
 
 		public static byte[] toBinary(global::BtmBlockElectric _actor)
@@ -26,14 +40,7 @@ namespace Factory.Data
 			using (MemoryStream stream = new MemoryStream())
 			{
 				BinaryWriter writer = new BinaryWriter(stream);
-				writer.Write(_actor.ConnectorN);
-				writer.Write(_actor.ConnectorS);
-				writer.Write(_actor.ConnectorW);
-				writer.Write(_actor.ConnectorE);
-				writer.Write(_actor.StickN);
-				writer.Write(_actor.StickS);
-				writer.Write(_actor.StickE);
-				writer.Write(_actor.StickW);
+				write(writer, _actor);
 				writer.Flush();
 				return stream.ToArray();
 			}

@@ -12,10 +12,7 @@ namespace Factory.Data
 		public static void fromBinary(global::BtmBlockPipeEntrance _actor, byte[] _bytes)
 		{
 			_actor.Orientation = (global::eDirection)BitConverter.ToInt32(_bytes, 0);
-			_actor.StickN = BitConverter.ToBoolean(_bytes, 4);
-			_actor.StickS = BitConverter.ToBoolean(_bytes, 5);
-			_actor.StickE = BitConverter.ToBoolean(_bytes, 6);
-			_actor.StickW = BitConverter.ToBoolean(_bytes, 7);
+			BtmBlockBase.readSticks(_actor, _bytes, 4);
 		}
 
 		public static byte[] toBinary(global::BtmBlockPipeEntrance _actor)
@@ -24,10 +21,7 @@ namespace Factory.Data
 			{
 				BinaryWriter writer = new BinaryWriter(stream);
 				writer.Write((int)_actor.Orientation);
-				writer.Write(_actor.StickN);
-				writer.Write(_actor.StickS);
-				writer.Write(_actor.StickE);
-				writer.Write(_actor.StickW);
+				BtmBlockBase.writeSticks(writer, _actor);
 				writer.Flush();
 				return stream.ToArray();
 			}

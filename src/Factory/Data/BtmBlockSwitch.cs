@@ -17,10 +17,7 @@ namespace Factory.Data
 			_actor.ToggleActivation = BitConverter.ToBoolean(_bytes, 5);
 			_actor.AllowLinkFeedback = BitConverter.ToBoolean(_bytes, 6);
 			_actor.OneShotActivation = BitConverter.ToBoolean(_bytes, 7);
-			_actor.StickN = BitConverter.ToBoolean(_bytes, 8);
-			_actor.StickS = BitConverter.ToBoolean(_bytes, 9);
-			_actor.StickE = BitConverter.ToBoolean(_bytes, 10);
-			_actor.StickW = BitConverter.ToBoolean(_bytes, 11);
+			BtmBlockBase.readSticks(_actor, _bytes, 8);
 		}
 
 		public static byte[] toBinary(global::BtmBlockSwitch _actor)
@@ -33,10 +30,7 @@ namespace Factory.Data
 				writer.Write(_actor.ToggleActivation);
 				writer.Write(_actor.AllowLinkFeedback);
 				writer.Write(_actor.OneShotActivation);
-				writer.Write(_actor.StickN);
-				writer.Write(_actor.StickS);
-				writer.Write(_actor.StickE);
-				writer.Write(_actor.StickW);
+				BtmBlockBase.writeSticks(writer, _actor);
 				writer.Flush();
 				return stream.ToArray();
 			}

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 
 namespace Factory.Data
 {
@@ -10,24 +9,12 @@ namespace Factory.Data
 	{
 		public static void fromBinary(global::BtmMoveTile _actor, byte[] _bytes)
 		{
-			_actor.StickN = BitConverter.ToBoolean(_bytes, 0);
-			_actor.StickS = BitConverter.ToBoolean(_bytes, 1);
-			_actor.StickE = BitConverter.ToBoolean(_bytes, 2);
-			_actor.StickW = BitConverter.ToBoolean(_bytes, 3);
+			BtmBlockBase.readSticks(_actor, _bytes, 0);
 		}
 
 		public static byte[] toBinary(global::BtmMoveTile _actor)
 		{
-			using (MemoryStream stream = new MemoryStream())
-			{
-				BinaryWriter writer = new BinaryWriter(stream);
-				writer.Write(_actor.StickN);
-				writer.Write(_actor.StickS);
-				writer.Write(_actor.StickE);
-				writer.Write(_actor.StickW);
-				writer.Flush();
-				return stream.ToArray();
-			}
+			return BtmBlockBase.toBinary(_actor);
 		}
 	}
 }

@@ -14,10 +14,7 @@ namespace Factory.Data
 		{
 			_actor.ItemID = BitConverter.ToInt32(_bytes, 0);
 			_actor.Orientation = (global::eDirection)BitConverter.ToInt32(_bytes, 4);
-			_actor.StickN = BitConverter.ToBoolean(_bytes, 8);
-			_actor.StickS = BitConverter.ToBoolean(_bytes, 9);
-			_actor.StickE = BitConverter.ToBoolean(_bytes, 10);
-			_actor.StickW = BitConverter.ToBoolean(_bytes, 11);
+			BtmBlockBase.readSticks(_actor, _bytes, 8);
 		}
 
 		public static byte[] toBinary(global::ForegroundDecoratorSpawner _actor)
@@ -27,10 +24,7 @@ namespace Factory.Data
 				BinaryWriter writer = new BinaryWriter(stream);
 				writer.Write(_actor.ItemID);
 				writer.Write((int)_actor.Orientation);
-				writer.Write(_actor.StickN);
-				writer.Write(_actor.StickS);
-				writer.Write(_actor.StickE);
-				writer.Write(_actor.StickW);
+				BtmBlockBase.writeSticks(writer, _actor);
 				writer.Flush();
 				return stream.ToArray();
 			}

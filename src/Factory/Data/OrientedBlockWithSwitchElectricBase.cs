@@ -16,14 +16,7 @@ namespace Factory.Data
 			_actor.SwitchID = (global::BtmBlockSwitch.SwitchIconID)BitConverter.ToInt32(_bytes, 4);
 			_actor.TickChannel = BitConverter.ToInt32(_bytes, 8);
 			_actor.StartActivated = BitConverter.ToBoolean(_bytes, 12);
-			_actor.ConnectorN = BitConverter.ToBoolean(_bytes, 13);
-			_actor.ConnectorS = BitConverter.ToBoolean(_bytes, 14);
-			_actor.ConnectorW = BitConverter.ToBoolean(_bytes, 15);
-			_actor.ConnectorE = BitConverter.ToBoolean(_bytes, 16);
-			_actor.StickN = BitConverter.ToBoolean(_bytes, 17);
-			_actor.StickS = BitConverter.ToBoolean(_bytes, 18);
-			_actor.StickE = BitConverter.ToBoolean(_bytes, 19);
-			_actor.StickW = BitConverter.ToBoolean(_bytes, 20);
+			BtmBlockElectric.fromBinary(_actor, _bytes, 13);
 		}
 
 		public static byte[] toBinary(global::OrientedBlockWithSwitchElectricBase _actor)
@@ -35,14 +28,7 @@ namespace Factory.Data
 				writer.Write((int)_actor.SwitchID);
 				writer.Write(_actor.TickChannel);
 				writer.Write(_actor.StartActivated);
-				writer.Write(_actor.ConnectorN);
-				writer.Write(_actor.ConnectorS);
-				writer.Write(_actor.ConnectorW);
-				writer.Write(_actor.ConnectorE);
-				writer.Write(_actor.StickN);
-				writer.Write(_actor.StickS);
-				writer.Write(_actor.StickE);
-				writer.Write(_actor.StickW);
+				BtmBlockElectric.write(writer, _actor);
 				writer.Flush();
 				return stream.ToArray();
 			}

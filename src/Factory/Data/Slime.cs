@@ -21,10 +21,7 @@ namespace Factory.Data {
 			byte[] bytes = new byte[9];
 			BitConverter.GetBytes((int)_actor.SlimeElement).CopyTo(bytes, 0);
 			bytes[4] = BitConverter.GetBytes(_actor.StartLeft)[0];
-			bytes[5] = BitConverter.GetBytes(_actor.StickN)[0];
-			bytes[6] = BitConverter.GetBytes(_actor.StickS)[0];
-			bytes[7] = BitConverter.GetBytes(_actor.StickE)[0];
-			bytes[8] = BitConverter.GetBytes(_actor.StickW)[0];
+			BtmBlockBase.toBinary(_actor).CopyTo(bytes, 5);
 			return bytes;
 		}
 	}
