@@ -97,7 +97,7 @@ public class BtmLevelChapter
     /// </summary>
     public BakedLevel getLevel(int _index)
     {
-        return levelsBaked[_index];
+        return _index >= 0 && _index < levelsBaked.Length ? levelsBaked[_index] : null;
     }
 
     /// <summary>
