@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Base of the tests that run the game: the example's assets and game scene (as the start builds
+/// them), loaded into a fresh engine, with the input steps the start feeds.
+/// </summary>
+public abstract class GameTest : EngineTest
+{
+	protected static readonly string DataFolder = findDataFolder();
+
+	protected GameAssets m_assets;
+
+	protected GameTest()
+	{
+		// Each test is a fresh run of the program: the game's static events start empty.
+		foreach (Type type in typeof(BtmMain).Assembly.GetTypes())
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral && !type.ContainsGenericParameters)
+				{
+					field.SetValue(null, null);
+				}
+			}
+		}
+		BtmMain.debugSkipMainMenu = false;
+		// The save folder is resolved once per run.
+		typeof(GameSaveUtility).GetField("_productFolder", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		m_assets = GameAssets.Create(DataFolder);
+		EngineHost.RegisterScene(GameScene.LauncherSceneName, () => GameScene.CreateLauncher(0, m_launchLevel));
+		EngineHost.RegisterScene(GameScene.SceneName, () => GameScene.Create(m_assets));
+	}
+
+	int m_launchLevel;
+
+	protected BtmMain Main { get { return BtmMain.Instance; } }
+	protected BtmLevel Level { get { return BtmMain.Instance.Level; } }
+
+	/// <summary>
+	/// Loads the game scene and runs its first frame, as the start does.
+	/// </summary>
+	protected void StartGame()
+	{
+		Application.LoadLevel(GameScene.SceneName);
+		RunFrames(1);
+	}
+
+	/// <summary>
+	/// Plays a level of the chapter through the game's debug start and waits until it is active.
+	/// </summary>
+	protected void PlayChapterLevel(int _level)
+	{
+		m_launchLevel = _level;
+		Application.LoadLevel(GameScene.LauncherSceneName);
+		RunFrames(30);
+	}
+
+	protected void Press(KeyCode _key, int _frames = 1)
+	{
+		Input.SetKey(_key, true);
+		RunFrames(_frames);
+		Input.SetKey(_key, false);
+		RunFrames(1);
+	}
+
+	/// <summary>
+	/// Clicks at the centre of a level cell (global line and column), through the game camera.
+	/// </summary>
+	protected void ClickCell(int _li, int _co, int _button = 0)
+	{
+		Vector3 screen = Main.MainCamera.m_MainCamera.WorldToScreenPoint(new Vector3(_co + 0.5f, _li + 0.5f, 0f));
+		Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+		RunFrames(1);
+		Input.SetMouseButton(_button, true);
+		RunFrames(1);
+		Input.SetMouseButton(_button, false);
+		RunFrames(2);
+	}
+
+	protected string ScreenText()
+	{
+		return Main.MainCamera.m_MainCamera.ScreenText(1f);
+	}
+
+	protected static string LevelFile(int _level)
+	{
+		return Path.Combine(DataFolder, GameAssets.ChapterId, "level" + (_level + 1) + ".json");
+	}
+
+	static string findDataFolder()
+	{
+		for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+		{
+			string data = Path.Combine(dir.FullName, "data");
+			if (Directory.Exists(Path.Combine(data, GameAssets.ChapterId)))
+			{
+				return data;
+			}
+		}
+		throw new DirectoryNotFoundException("data/" + GameAssets.ChapterId);
+	}
+}
