@@ -82,6 +82,8 @@ public static class Program
 			runFrames(1);
 			try
 			{
+				// The player's pick on the title screen (a menu scene this start does not build): the last profile.
+				BtmGameSave.loadProfile(BtmGameSave.lastProfile == -1 ? 0 : BtmGameSave.lastProfile);
 				if (community != null)
 					BtmMain.Instance.LoadLevel(new FileInfo(Path.GetFullPath(community)), BtmLevel.LevelMode.Play, false, LevelContext.CommunityPlay);
 				else if (newFile != null)

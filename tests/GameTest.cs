@@ -46,6 +46,8 @@ public abstract class GameTest : EngineTest
 	{
 		Application.LoadLevel(GameScene.SceneName);
 		RunFrames(1);
+		// The player's pick on the title screen.
+		BtmGameSave.loadProfile(0);
 	}
 
 	/// <summary>
@@ -83,6 +85,41 @@ public abstract class GameTest : EngineTest
 	protected string ScreenText()
 	{
 		return Main.MainCamera.m_MainCamera.ScreenText(1f);
+	}
+
+	/// <summary>
+	/// Writes a one-screen community level (9 by 5 cells, items on the physics layer unless a
+	/// layer is given) with the game's own level writer, and plays it as a community level.
+	/// </summary>
+	protected FileInfo PlayLevel(LevelGoal _goal, params Factory.Data.Item[] _items)
+	{
+		return PlayLevel(_goal, new Factory.Data.Layer[] { Layer(BtmLayer.eBtmLayerType.BLT_Physics, _items) });
+	}
+
+	protected FileInfo PlayLevel(LevelGoal _goal, Factory.Data.Layer[] _layers)
+	{
+		Factory.Data.Level data = BtmLevelFactory.ReadFile(new FileInfo(LevelFile(0)));
+		data.goal = _goal;
+		data.screens = new Factory.Data.Screen[] { new Factory.Data.Screen { li = 0, co = 0, layers = _layers } };
+		FileInfo file = new FileInfo(Path.Combine(m_userData, "test level.json"));
+		BtmLevelFactory.WriteFile(data, file);
+		if (Main == null)
+		{
+			StartGame();
+		}
+		Main.LoadLevel(file, BtmLevel.LevelMode.Play, false, LevelContext.CommunityPlay);
+		RunFrames(5);
+		return file;
+	}
+
+	protected static Factory.Data.Layer Layer(BtmLayer.eBtmLayerType _type, params Factory.Data.Item[] _items)
+	{
+		return new Factory.Data.Layer { type = (int)_type, items = _items };
+	}
+
+	protected static Factory.Data.Item Item(BtmBlockPalette.PaletteSlot _slot, int _li, int _co, byte[] _data = null)
+	{
+		return new Factory.Data.Item { id = _slot, li = _li, co = _co, data = _data };
 	}
 
 	protected static string LevelFile(int _level)
