@@ -78,12 +78,6 @@ namespace Boomlagoon.Json
 			return value != null && value.Type == JsonValueType.Object ? value.Obj : null;
 		}
 
-		public JsonArray GetArray(string key)
-		{
-			JsonValue value = GetValue(key);
-			return value != null && value.Type == JsonValueType.Array ? value.Array : null;
-		}
-
 		public IEnumerator<KeyValuePair<string, JsonValue>> GetEnumerator()
 		{
 			foreach (string key in m_keys)

@@ -47,22 +47,10 @@ namespace UnityEngine
         public void SetFloat(string _propertyName, float _value) { m_floats[_propertyName] = _value; }
 
         //////////
-        public float GetFloat(string _propertyName)
-        {
-            float result;
-            return m_floats.TryGetValue(_propertyName, out result) ? result : 0f;
-        }
-
         //////////
         public void SetVector(string _propertyName, Vector4 _value) { m_vectors[_propertyName] = _value; }
 
         //////////
-        public Vector4 GetVector(string _propertyName)
-        {
-            Vector4 result;
-            return m_vectors.TryGetValue(_propertyName, out result) ? result : Vector4.zero;
-        }
-
         //////////
         public void SetTexture(string _propertyName, Texture _texture) { m_textures[_propertyName] = _texture; }
 

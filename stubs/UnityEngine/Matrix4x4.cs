@@ -163,30 +163,12 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 MultiplyPoint(Vector3 _p)
-        {
-            float px = m00 * _p.x + m01 * _p.y + m02 * _p.z + m03;
-            float py = m10 * _p.x + m11 * _p.y + m12 * _p.z + m13;
-            float pz = m20 * _p.x + m21 * _p.y + m22 * _p.z + m23;
-            float pw = m30 * _p.x + m31 * _p.y + m32 * _p.z + m33;
-            pw = 1f / pw;
-            return new Vector3(px * pw, py * pw, pz * pw);
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 _p)
         {
             return new Vector3(
                 m00 * _p.x + m01 * _p.y + m02 * _p.z + m03,
                 m10 * _p.x + m11 * _p.y + m12 * _p.z + m13,
                 m20 * _p.x + m21 * _p.y + m22 * _p.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 _v)
-        {
-            return new Vector3(
-                m00 * _v.x + m01 * _v.y + m02 * _v.z,
-                m10 * _v.x + m11 * _v.y + m12 * _v.z,
-                m20 * _v.x + m21 * _v.y + m22 * _v.z);
         }
 
         public static Matrix4x4 operator *(Matrix4x4 _a, Matrix4x4 _b)

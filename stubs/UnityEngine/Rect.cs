@@ -76,11 +76,6 @@ namespace UnityEngine
             return Contains(new Vector2(_point.x, _point.y));
         }
 
-        public bool Overlaps(Rect _other)
-        {
-            return _other.xMax > xMin && _other.xMin < xMax && _other.yMax > yMin && _other.yMin < yMax;
-        }
-
         public static bool operator ==(Rect _a, Rect _b) { return _a.Equals(_b); }
         public static bool operator !=(Rect _a, Rect _b) { return !_a.Equals(_b); }
 

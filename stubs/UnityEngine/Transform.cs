@@ -169,11 +169,6 @@ namespace UnityEngine
             return divide(Quaternion.Inverse(m_localRotation) * (inParent - m_localPosition), m_localScale);
         }
 
-        public Vector3 TransformDirection(Vector3 _direction)
-        {
-            return rotation * _direction;
-        }
-
         //////////
         void markChanged()
         {

@@ -49,7 +49,6 @@ namespace UnityEngine
 
         public static float Magnitude(Vector3 _v) { return _v.magnitude; }
         public static float Dot(Vector3 _a, Vector3 _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z; }
-        public static float Distance(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude; }
 
         public static Vector3 Cross(Vector3 _a, Vector3 _b)
         {
