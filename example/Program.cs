@@ -17,7 +17,8 @@ public static class Program
 		"  <KeyCode> [frames]                       hold a key that many frames (default 1), then release it\n" +
 		"  mouse X Y [click|rightclick|down|up]     move the pointer (pixels, origin bottom left), press or release\n" +
 		"  wait N                                   run N frames\n" +
-		"  screen                                   print the text picture of the game camera's view";
+		"  screen                                   print the text picture of the game camera's view\n" +
+		"  next                                     what the level end screen's Next button does";
 
 	static Watcher s_watcher;
 
@@ -129,6 +130,15 @@ public static class Program
 
 			case "screen":
 				printScreen();
+				return null;
+
+			case "next":
+				// What the level end screen's Next button (a menu scene this start does not build) asks of
+				// BtmMain: the next level of the chapter, then, once it is active, the fade uncovers it.
+				BtmMain.Instance.LoadNextChapterLevel();
+				runFrames(3);
+				if (BtmMain.Instance.Level != null)
+					BtmMain.Instance.LevelFadeOut(false);
 				return null;
 
 			case "mouse":
