@@ -340,15 +340,14 @@ public class Character : ActorBase
 
     //////////
     /// <summary>
-    /// Speed magnitude after one step: grows by the acceleration, loses the drag share, stays within
-    /// the maximum; the sign of the velocity is kept (the direction is applied by the factors).
+    /// Velocity after one step: the (signed) acceleration added, the drag share taken off, within the
+    /// maximum either way. A fall's downward speed thus grows under the table's negative y acceleration.
     /// </summary>
     protected float _computeVelocity(float _dt, float _velocity, float _acceleration, float _drag, float _maxVelocity)
     {
-        float sign = _velocity < 0.0f ? -1.0f : 1.0f;
-        float magnitude = Mathf.Abs(_velocity) + _acceleration * _dt;
-        magnitude -= magnitude * Mathf.Clamp01(_drag * _dt);
-        return sign * Mathf.Clamp(magnitude, 0.0f, Mathf.Abs(_maxVelocity));
+        float velocity = _velocity + _acceleration * _dt;
+        velocity -= velocity * Mathf.Clamp01(_drag * _dt);
+        return Mathf.Clamp(velocity, -Mathf.Abs(_maxVelocity), Mathf.Abs(_maxVelocity));
     }
 
     //////////

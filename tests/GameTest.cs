@@ -139,4 +139,57 @@ public abstract class GameTest : EngineTest
 		}
 		throw new DirectoryNotFoundException("data/" + GameAssets.ChapterId);
 	}
+
+	/// <summary>
+	/// Plays a one-screen level with a row of ground at the bottom (li 0), the robot's spawn at
+	/// (_li, _co), _players on the players' layer (slimes, exit) and _blocks on the physics layer.
+	/// </summary>
+	protected void PlayOnGround(int _li, int _co, Factory.Data.Item[] _players, params Factory.Data.Item[] _blocks)
+	{
+		System.Collections.Generic.List<Factory.Data.Item> physics = new System.Collections.Generic.List<Factory.Data.Item>(_blocks);
+		for (int co = 0; co < 9; ++co)
+		{
+			physics.Add(Item(BtmBlockPalette.PaletteSlot.Ground, 0, co));
+		}
+		System.Collections.Generic.List<Factory.Data.Item> players = new System.Collections.Generic.List<Factory.Data.Item>(_players);
+		players.Add(Item(BtmBlockPalette.PaletteSlot.PlayerSpawn, _li, _co));
+		PlayLevel(LevelGoal.MemoryBlocks, new Factory.Data.Layer[]
+		{
+			Layer(BtmLayer.eBtmLayerType.BLT_Physics, physics.ToArray()),
+			Layer(BtmLayer.eBtmLayerType.BLT_Player, players.ToArray()),
+		});
+	}
+
+	/// <summary>
+	/// The actor on a cell of the screen PlayLevel writes (its cells lie 3 cells in, past the void border).
+	/// </summary>
+	protected ActorBase ScreenActor(int _li, int _co, BtmLayer.eBtmLayerType _layer = BtmLayer.eBtmLayerType.BLT_Physics)
+	{
+		return Level.GetActorAt(_layer, _li + 3, _co + 3);
+	}
+
+	/// <summary>
+	/// Starts the program again in the same user folder (without quitting first): the engine and the
+	/// game's static state start over, the files written stay, and the game scene is loaded with
+	/// profile 0 picked.
+	/// </summary>
+	protected void RestartGame()
+	{
+		EngineHost.Reset();
+		foreach (Type type in typeof(BtmMain).Assembly.GetTypes())
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral && !type.ContainsGenericParameters)
+				{
+					field.SetValue(null, null);
+				}
+			}
+		}
+		typeof(BtmGameSave).GetProperty("lastProfile").SetValue(null, -1);
+		typeof(GameSaveUtility).GetField("_productFolder", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		EngineHost.RegisterScene(GameScene.LauncherSceneName, () => GameScene.CreateLauncher(0, m_launchLevel));
+		EngineHost.RegisterScene(GameScene.SceneName, () => GameScene.Create(m_assets));
+		StartGame();
+	}
 }

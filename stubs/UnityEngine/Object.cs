@@ -207,14 +207,14 @@ namespace UnityEngine
 
         //////////
         // FIELD COPY: the fields Unity serializes (public or [SerializeField] in game classes; every field of the
-        // stand-ins' own classes), shallow, with references to copied objects pointed at their copies.
+        // stand-ins' own classes), serializable classes by value, with references to copied objects pointed at their copies.
         static void copyFields(Object _source, Object _copy, Dictionary<Object, Object> _copies)
         {
             foreach (FieldInfo field in copiedFields(_source.GetType()))
                 field.SetValue(_copy, copyValue(field.GetValue(_source), _copies));
         }
 
-        static object copyValue(object _value, Dictionary<Object, Object> _copies)
+        static object copyValue(object _value, Dictionary<Object, Object> _copies, int _depth = 0)
         {
             Object reference = _value as Object;
             if ((object)reference != null)
@@ -230,7 +230,7 @@ namespace UnityEngine
                 if (!array.GetType().GetElementType().IsValueType)
                 {
                     for (int i = 0; i < arrayCopy.Length; ++i)
-                        arrayCopy.SetValue(copyValue(arrayCopy.GetValue(i), _copies), i);
+                        arrayCopy.SetValue(copyValue(arrayCopy.GetValue(i), _copies, _depth), i);
                 }
                 return arrayCopy;
             }
@@ -239,10 +239,26 @@ namespace UnityEngine
             {
                 IList listCopy = (IList)Activator.CreateInstance(_value.GetType());
                 foreach (object item in (IList)_value)
-                    listCopy.Add(copyValue(item, _copies));
+                    listCopy.Add(copyValue(item, _copies, _depth));
                 return listCopy;
             }
+
+            // A serializable class of the game is copied by value, as Unity does (to a depth of 10), its
+            // references to copied objects pointed at their copies.
+            if (_value != null && _depth < 10 && serializedClass(_value.GetType()))
+            {
+                object nested = Activator.CreateInstance(_value.GetType(), true);
+                foreach (FieldInfo field in copiedFields(_value.GetType()))
+                    field.SetValue(nested, copyValue(field.GetValue(_value), _copies, _depth + 1));
+                return nested;
+            }
             return _value;
+        }
+
+        static bool serializedClass(Type _type)
+        {
+            return _type.IsClass && _type.IsSerializable && !typeof(Object).IsAssignableFrom(_type) && _type.Assembly != typeof(object).Assembly
+                && _type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
         static List<FieldInfo> copiedFields(Type _type)
