@@ -15,7 +15,13 @@ public abstract class GameTest : EngineTest
 
 	protected GameTest()
 	{
-		// Each test is a fresh run of the program: the game's static events start empty.
+		startProgram();
+	}
+
+	// What a new run of the program starts with: the game's static events empty, no profile picked,
+	// the save folder not yet resolved, the assets built and the scenes registered.
+	void startProgram()
+	{
 		foreach (Type type in typeof(BtmMain).Assembly.GetTypes())
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -27,7 +33,7 @@ public abstract class GameTest : EngineTest
 			}
 		}
 		BtmMain.debugSkipMainMenu = false;
-		// The save folder is resolved once per run.
+		typeof(BtmGameSave).GetProperty("lastProfile").SetValue(null, -1);
 		typeof(GameSaveUtility).GetField("_productFolder", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		m_assets = GameAssets.Create(DataFolder);
 		EngineHost.RegisterScene(GameScene.LauncherSceneName, () => GameScene.CreateLauncher(0, m_launchLevel));
@@ -176,20 +182,7 @@ public abstract class GameTest : EngineTest
 	protected void RestartGame()
 	{
 		EngineHost.Reset();
-		foreach (Type type in typeof(BtmMain).Assembly.GetTypes())
-		{
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral && !type.ContainsGenericParameters)
-				{
-					field.SetValue(null, null);
-				}
-			}
-		}
-		typeof(BtmGameSave).GetProperty("lastProfile").SetValue(null, -1);
-		typeof(GameSaveUtility).GetField("_productFolder", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		EngineHost.RegisterScene(GameScene.LauncherSceneName, () => GameScene.CreateLauncher(0, m_launchLevel));
-		EngineHost.RegisterScene(GameScene.SceneName, () => GameScene.Create(m_assets));
+		startProgram();
 		StartGame();
 	}
 }
