@@ -949,12 +949,6 @@ public class ActorBase : MonoBehaviour, IArchivable
     }
 
     //////////
-    public bool IsInContactWith(ActorBase _other)
-    {
-        return m_contacts.Contains(_other);
-    }
-
-    //////////
     /// <summary>
     /// Common hook of the contact messages for subclasses; _bBegin is false when a contact ends.
     /// The base records the last side touched.

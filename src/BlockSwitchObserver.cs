@@ -39,15 +39,6 @@ public class BlockSwitchObserver : BtmBlockBase, Observer<BtmBlockSwitch>
 
     //////////
     /// <summary>
-    /// Whether every switch of the id is active.
-    /// </summary>
-    public bool SwitchActive
-    {
-        get { return m_bSwitchActive; }
-    }
-
-    //////////
-    /// <summary>
     /// Whether the level holds at least one switch of the id and all of those in play are active.
     /// </summary>
     public static bool AreSwitchesActive(BtmLevel _level, BtmBlockSwitch.SwitchIconID _id)

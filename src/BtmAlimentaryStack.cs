@@ -14,7 +14,6 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
     public const int MemoryBlockCount = MetaGame.memoryBlocksPerLevel;
 
     private const float kNoGrabBlinkDuration = 0.6f;
-    private const float kNoGrabBlinkPeriod = 0.15f;
 
     public static BtmAlimentaryStack instance = null;
 
@@ -165,14 +164,6 @@ public class BtmAlimentaryStack : BtmBlockInventory, IArchivable
     public bool NoGrabBlinking
     {
         get { return m_noGrabBlinkTime > 0.0f; }
-    }
-
-    /// <summary>
-    /// On and off every kNoGrabBlinkPeriod while blinking; what shows the inventory follows it.
-    /// </summary>
-    public bool NoGrabBlinkVisible
-    {
-        get { return NoGrabBlinking && Mathf.FloorToInt(m_noGrabBlinkTime / kNoGrabBlinkPeriod) % 2 == 0; }
     }
 
     //////////

@@ -22,24 +22,9 @@ public class BtmBlockPipe : BtmBlockBase
     protected Vector3 m_visualRestScale = Vector3.one;
 
     //////////
-    /// <summary>
-    /// Linked sides, bit (1 &lt;&lt; direction id) for each.
-    /// </summary>
-    public int LinkMask
-    {
-        get { return m_linkMask; }
-    }
-
-    //////////
     public bool IsLinked(int _dirId)
     {
         return (m_linkMask & (1 << _dirId)) != 0;
-    }
-
-    //////////
-    public bool Shaking
-    {
-        get { return m_shakeTimeLeft > 0.0f; }
     }
 
     //////////

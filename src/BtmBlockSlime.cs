@@ -9,12 +9,6 @@ public class BtmBlockSlime : BtmBlockBase
     protected Slime m_associatedSlime;
 
     //////////
-    public Slime AssociatedSlime
-    {
-        get { return m_associatedSlime; }
-    }
-
-    //////////
     public void SetAssociatedSlime(Slime _slime)
     {
         m_associatedSlime = _slime;

@@ -30,12 +30,6 @@ public class BtmBlockTrigger : InvisibleBlockBase, IPlayerGridAlignedListerner
     }
 
     //////////
-    public bool Triggered
-    {
-        get { return m_bTriggered; }
-    }
-
-    //////////
     public override void Start()
     {
         base.Start();

@@ -306,12 +306,6 @@ public class BtmCamera : BaseMonoBehaviour, IArchivable
 	}
 
 	//////////
-	public bool Fading
-	{
-		get { return m_fadeTimeLeft > 0.0f; }
-	}
-
-	//////////
 	protected void _startFade(float _targetAlpha, float _duration, Action _onDoneOrNil, Color _color)
 	{
 		m_fadeColor = _color;

@@ -59,7 +59,6 @@ public class BtmEditorCursor
 
 	#region cell
 
-	public bool Valid { get { return m_bValid; } }
 	public int Li { get { return m_li; } }
 	public int Co { get { return m_co; } }
 
@@ -208,13 +207,6 @@ public class BtmEditorCursor
 		m_slotIndex = Mathf.Max(0, m_slots.IndexOf(current));
 	}
 
-	public int SlotCount { get { return m_slots.Count; } }
-
-	public int GetSlot(int _index)
-	{
-		return m_slots[_index];
-	}
-
 	//////////
 	/// <summary>
 	/// The palette slot placed by a click, -1 when the palette offers none.
@@ -222,15 +214,6 @@ public class BtmEditorCursor
 	public int CurrentSlot
 	{
 		get { return m_slotIndex < m_slots.Count ? m_slots[m_slotIndex] : -1; }
-	}
-
-	//////////
-	/// <summary>
-	/// The layer the current actor goes on, after the layer palette.
-	/// </summary>
-	public BtmLayer.eBtmLayerType CurrentLayer
-	{
-		get { return GetLayerForSlot(CurrentSlot); }
 	}
 
 	public BtmLayer.eBtmLayerType GetLayerForSlot(int _slot)
@@ -503,18 +486,10 @@ public class BtmEditorCursor
 		}
 	}
 
-	public int TweakCount { get { return m_tweakMembers.Count; } }
-
 	public int TweakIndex
 	{
 		get { return m_tweakIndex; }
 		set { m_tweakIndex = m_tweakMembers.Count > 0 ? (value % m_tweakMembers.Count + m_tweakMembers.Count) % m_tweakMembers.Count : 0; }
-	}
-
-	//////////
-	public string GetTweakName(int _index)
-	{
-		return _attribute(m_tweakMembers[_index]).name;
 	}
 
 	//////////

@@ -162,11 +162,6 @@ public class BtmInputManager : BaseMonoBehaviour
 		get { return gameMayListen && Input.GetMouseButtonDown(kPointerButton); }
 	}
 
-	public bool InputJustUp
-	{
-		get { return gameMayListen && Input.GetMouseButtonUp(kPointerButton); }
-	}
-
 	#endregion
 
 	#region input ids

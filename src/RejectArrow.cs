@@ -53,12 +53,6 @@ public class RejectArrow : ActorBase
     }
 
     //////////
-    public int DirId
-    {
-        get { return m_dirId; }
-    }
-
-    //////////
     public void InitPosition(float _x, float _y)
     {
         Vector3 p = transform.position;
