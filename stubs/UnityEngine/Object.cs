@@ -257,7 +257,7 @@ namespace UnityEngine
 
         static bool serializedClass(Type _type)
         {
-            return _type.IsClass && _type.IsSerializable && !typeof(Object).IsAssignableFrom(_type) && _type.Assembly != typeof(object).Assembly
+            return _type.IsClass && _type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(_type) && _type.Assembly != typeof(object).Assembly
                 && _type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
