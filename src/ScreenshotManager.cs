@@ -45,8 +45,7 @@ public class ScreenshotManager : BaseMonoBehaviour
 
 	private static string getScreenshotPath() {
 		FileInfo levelFile = BtmMain.Instance.Level.file.community;
-		// The file gets a png extension even though it holds JPEG data.
-		return Path.ChangeExtension(levelFile.FullName, "png");
+		return Path.ChangeExtension(levelFile.FullName, "jpg");
 	}
 
 	IEnumerator flashScreenAndTakeScreenshot() {

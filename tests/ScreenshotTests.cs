@@ -8,8 +8,8 @@ public class ScreenshotTests : GameTest
 {
 	FileInfo m_level;
 
-	// The game names the shot after the level file, with a png extension (ScreenshotManager.getScreenshotPath).
-	string shotPath { get { return Path.ChangeExtension(m_level.FullName, "png"); } }
+	// The game names the JPEG shot after the level file (ScreenshotManager.getScreenshotPath).
+	string shotPath { get { return Path.ChangeExtension(m_level.FullName, "jpg"); } }
 
 	void editNewLevel()
 	{
