@@ -1499,9 +1499,13 @@ public class ActorBase : MonoBehaviour, IArchivable
     }
 
     //////////
+    /// <summary>
+    /// A new snapshot of the class's archive type, filled by Save(object); subclasses that add to the
+    /// archive only override archiveType and Save(object).
+    /// </summary>
     public virtual object Save()
     {
-        ActorFrameArchive frame = new ActorFrameArchive();
+        object frame = Activator.CreateInstance(archiveType);
         Save(frame);
         return frame;
     }

@@ -965,14 +965,6 @@ public class BtmBlockBase : ActorBase
     }
 
     //////////
-    public override object Save()
-    {
-        FrameArchive frame = new FrameArchive();
-        Save(frame);
-        return frame;
-    }
-
-    //////////
     public override void Save(object _frame)
     {
         base.Save(_frame);

@@ -526,14 +526,6 @@ public class BtmBlockElectric : BtmBlockBase
     }
 
     //////////
-    public override object Save()
-    {
-        FrameArchive frame = new FrameArchive();
-        Save(frame);
-        return frame;
-    }
-
-    //////////
     public override void Save(object _frame)
     {
         base.Save(_frame);

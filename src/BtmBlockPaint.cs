@@ -136,14 +136,6 @@ public class BtmBlockPaint : BtmBlockBase, IBlockMoveHandler
     }
 
     //////////
-    public override object Save()
-    {
-        FrameArchive frame = new FrameArchive();
-        Save(frame);
-        return frame;
-    }
-
-    //////////
     public override void Save(object _frame)
     {
         base.Save(_frame);

@@ -543,14 +543,6 @@ public class Character : ActorBase
     }
 
     //////////
-    public override object Save()
-    {
-        CharacterFrameArchive frame = new CharacterFrameArchive();
-        Save(frame);
-        return frame;
-    }
-
-    //////////
     public override void Save(object _frame)
     {
         base.Save(_frame);

@@ -360,14 +360,6 @@ public class OrientedBlockWithSwitchElectricBase : BtmBlockElectric, Observer<Bt
     }
 
     //////////
-    public override object Save()
-    {
-        FrameArchive frame = new FrameArchive();
-        Save(frame);
-        return frame;
-    }
-
-    //////////
     public override void Save(object _frame)
     {
         base.Save(_frame);

@@ -1044,14 +1044,6 @@ public class Psychobot : Character
     }
 
     //////////
-    public override object Save()
-    {
-        PsychobotFrameArchive frame = new PsychobotFrameArchive();
-        Save(frame);
-        return frame;
-    }
-
-    //////////
     public override void Save(object _frame)
     {
         base.Save(_frame);
