@@ -822,6 +822,12 @@ public class BtmBlockBase : ActorBase
     {
         base._onAttracted();
         TriggerCheckStickThisFrameAround();
+        // A slime riding the block is let go once the block is in the inventory.
+        Slime rider = m_level != null ? m_level.GetSlimeAt(m_globalCellID.y + 1, m_globalCellID.x) : null;
+        if (rider != null)
+        {
+            rider.DetachTransportingBlock(this);
+        }
         if (LeavesLevelWhenCollected && m_level != null)
         {
             m_collectedFromLevel = m_level;

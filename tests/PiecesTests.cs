@@ -41,8 +41,9 @@ public class PiecesTests : GameTest
 	[Fact]
 	public void SlimeFallsThenWalksAndTurnsAtBlocks()
 	{
-		PlayOnGround(4, 8, new[] { Item(Slot.Slime, 3, 4) }, Item(Slot.Stone, 1, 2), Item(Slot.Stone, 1, 6));
+		PlayOnGround(1, 8, new[] { Item(Slot.Slime, 3, 4), Item(Slot.Slime, 2, 6) }, Item(Slot.Stone, 1, 2), Item(Slot.Stone, 1, 6));
 		Slime slime = (Slime)ScreenActor(3, 4, BtmLayer.eBtmLayerType.BLT_Player);
+		Slime rider = (Slime)ScreenActor(2, 6, BtmLayer.eBtmLayerType.BLT_Player);
 
 		HashSet<int> walked = new HashSet<int>();
 		for (int i = 0; i < 500; ++i)
@@ -57,6 +58,18 @@ public class PiecesTests : GameTest
 		Assert.Equal(1, slime.GlobalLiID - 3);
 		// It went both ways between the two stones, never into them.
 		Assert.Equal(new HashSet<int> { 3, 4, 5 }, walked);
+
+		// The robot pulls the stone the other slime walks on: that slime falls to the floor.
+		Press(KeyCode.LeftArrow);
+		RunFrames(20);
+		while (rider.MoveState != Character.eMoveState.Walking)
+		{
+			RunFrames(1);
+		}
+		Press(KeyCode.Space);
+		RunFrames(150);
+		Assert.Equal(1, Main.MainPlayer.Inventory.Count);
+		Assert.Equal(1, rider.GlobalLiID - 3);
 	}
 
 	[Fact]
