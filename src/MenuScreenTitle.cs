@@ -364,7 +364,7 @@ public class MenuScreenTitle : MenuScreen {
     private void hideProfiles(int _selectedProfile, bool _instant = false) {
         for (int i = 0; i < profileDisks.Length; ++i) {
             if (i != _selectedProfile)
-                profileDisks[i].animShow.play(_instant: _instant);
+                profileDisks[i].animShow.play(true, _instant);
         }
     }
     #endregion
