@@ -134,11 +134,17 @@ public static class Program
 
 			case "next":
 				// What the level end screen's Next button (a menu scene this start does not build) asks of
-				// BtmMain: the next level of the chapter, then, once it is active, the fade uncovers it.
+				// BtmMain: the next level of the chapter, then, once it is active, the fade uncovers it and
+				// the level end scene is unloaded.
+				if (!BtmMain.Instance || BtmMain.Instance.Level == null)
+					return "no level to go on from";
 				BtmMain.Instance.LoadNextChapterLevel();
 				runFrames(3);
 				if (BtmMain.Instance.Level != null)
+				{
 					BtmMain.Instance.LevelFadeOut(false);
+					BtmMain.Instance.unloadLevelEndMenu();
+				}
 				return null;
 
 			case "mouse":
