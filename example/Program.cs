@@ -18,7 +18,9 @@ public static class Program
 		"  mouse X Y [click|rightclick|down|up]     move the pointer (pixels, origin bottom left), press or release\n" +
 		"  wait N                                   run N frames\n" +
 		"  screen                                   print the text picture of the game camera's view\n" +
-		"  next                                     what the level end screen's Next button does";
+		"  next                                     what the level end screen's Next button does\n" +
+		"  retry                                    what the in-game menu's retry does\n" +
+		"  screenshot                               what the editor's screenshot button does";
 
 	static Watcher s_watcher;
 
@@ -145,6 +147,20 @@ public static class Program
 					BtmMain.Instance.LevelFadeOut(false);
 					BtmMain.Instance.unloadLevelEndMenu();
 				}
+				return null;
+
+			case "retry":
+				// What the in-game menu's retry asks of BtmMain.
+				if (!BtmMain.Instance || BtmMain.Instance.Level == null)
+					return "no level to retry";
+				BtmMain.Instance.retry();
+				return null;
+
+			case "screenshot":
+				// What the editor's screenshot button (EditorButtonTakeScreenshot) does.
+				if (!BtmMain.Instance || BtmMain.Instance.Level == null)
+					return "no level to take a shot of";
+				Manager.screenshot.TakeLevelScreenshot();
 				return null;
 
 			case "mouse":
