@@ -122,7 +122,11 @@ public static class Program
 	static string step(string[] _words)
 	{
 		int count;
-		switch (_words[0].ToLowerInvariant())
+		string name = _words[0].ToLowerInvariant();
+		// The menu buttons these steps stand for only exist while a level is loaded.
+		if ((name == "next" || name == "retry" || name == "screenshot") && (!BtmMain.Instance || BtmMain.Instance.Level == null))
+			return "no level loaded";
+		switch (name)
 		{
 			case "wait":
 				if (_words.Length != 2 || !int.TryParse(_words[1], out count) || count < 0)
@@ -138,8 +142,6 @@ public static class Program
 				// What the level end screen's Next button (a menu scene this start does not build) asks of
 				// BtmMain: the next level of the chapter, then, once it is active, the fade uncovers it and
 				// the level end scene is unloaded.
-				if (!BtmMain.Instance || BtmMain.Instance.Level == null)
-					return "no level to go on from";
 				BtmMain.Instance.LoadNextChapterLevel();
 				runFrames(3);
 				if (BtmMain.Instance.Level != null)
@@ -151,15 +153,11 @@ public static class Program
 
 			case "retry":
 				// What the in-game menu's retry asks of BtmMain.
-				if (!BtmMain.Instance || BtmMain.Instance.Level == null)
-					return "no level to retry";
 				BtmMain.Instance.retry();
 				return null;
 
 			case "screenshot":
 				// What the editor's screenshot button (EditorButtonTakeScreenshot) does.
-				if (!BtmMain.Instance || BtmMain.Instance.Level == null)
-					return "no level to take a shot of";
 				Manager.screenshot.TakeLevelScreenshot();
 				return null;
 
