@@ -20,6 +20,11 @@ public class AnimationNode
     /// </summary>
     public float length { get { return clip.length / (isPlayingReverse ? reverseSpeed : speed); } }
 
+    /// <summary>
+    /// Playback time in seconds of play(true), whichever direction played last.
+    /// </summary>
+    public float reversedLength { get { return clip.length / (reverse ? speed : reverseSpeed); } }
+
     public void play(bool _reverse = false, bool _instant = false)
     {
         AnimationState state = animation[clip.name];
@@ -186,7 +191,6 @@ public class AnimationGroupWithDelay : AnimationGroup
         return new WaitForSeconds(waitTime);
     }
 
-    static AnimationNode[] nodesByLength;
     /// <summary>
     /// Reversed nodes start longest first, staggered so all finish together. Example: lengths 3 and
     /// 1 start the second node 2 s later.
@@ -196,10 +200,9 @@ public class AnimationGroupWithDelay : AnimationGroup
         if (nodes.Length == 0)
             yield break;
 
-        // Static scratch array, shared by all groups; two of these coroutines running at once
-        // overwrite each other's order.
-        nodesByLength = (AnimationNode[]) nodes.Clone();
-        Array.Sort(nodesByLength, (_a, _b) => - _a.length.CompareTo(_b.length));
+        // Each run sorts its own copy, so groups playing reversed at once keep their own order.
+        AnimationNode[] nodesByLength = (AnimationNode[]) nodes.Clone();
+        Array.Sort(nodesByLength, (_a, _b) => - _a.reversedLength.CompareTo(_b.reversedLength));
 
         AnimationNode n0 = nodesByLength[0];
         n0.play(true);
@@ -207,7 +210,7 @@ public class AnimationGroupWithDelay : AnimationGroup
         {
             AnimationNode n1 = nodesByLength[i];
 
-            yield return new WaitForSeconds(n0.length - n1.length);
+            yield return new WaitForSeconds(n0.reversedLength - n1.reversedLength);
             n1.play(true);
             n0 = n1;
         }

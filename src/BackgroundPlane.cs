@@ -114,6 +114,12 @@ public class BackgroundPlane : MonoBehaviour
             mesh.hideFlags = HideFlags.HideAndDontSave;
         }
 
+        // Fields left unassigned in the inspector fall back to this object's own components.
+        if ( !meshFilter )
+            meshFilter = GetComponent<MeshFilter>();
+        if ( !transform )
+            transform = base.transform;
+
         meshFilter.sharedMesh = mesh;
 
         Vector3 pos = transform.position;

@@ -97,8 +97,9 @@ public abstract class BaseSlaveColor : BaseMonoBehaviour
 	/// </summary>
 	public void fade(float _duration, float _fromAlpha, float _toAlpha)
 	{
-		// Unlike the color overload, this one does not stop a running fade, so two alpha fades can
-		// overlap and fight over color.a.
+		// Like the color overload, a new fade stops the running one, so the last fade asked for
+		// decides the final alpha.
+		StopAllCoroutines();
 		StartCoroutine(fadeCoroutine(_duration, _fromAlpha, _toAlpha));
 	}
 

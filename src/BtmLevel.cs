@@ -996,8 +996,11 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
                 BtmLevelScreen scr = m_screenGrid.GetElemAt(li, co);
                 if (scr != null)
                     return scr;
+                if (_dirx == 0)
+                    break;
             }
-
+            if (_diry == 0)
+                break;
         }
         return null;
     }
@@ -1068,8 +1071,8 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
         }
 
         //change next screen
-        lid.x = Mathf.Clamp(lid.x, 0, 100);
-        lid.y = Mathf.Clamp(lid.y, 0, 100);
+        lid.x = Mathf.Clamp(lid.x, 0, 99);
+        lid.y = Mathf.Clamp(lid.y, 0, 99);
 
         BtmLevelScreen lScreen = m_screenGrid.GetElemAt(lid.y, lid.x);
         // Screens created by navigation are marked EditorEmpty. When bounds are recomputed
@@ -1552,7 +1555,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
 
         if (minPosScreenLi != int.MaxValue)
         {
-            float candiateMinY = minPosScreenLi * 1.0f;
+            float candiateMinY = minPosScreenLi * 1.0f * FullScreenH;
             // Bounds are only narrowed, never widened, so the caller's values act as the outer
             // limit.
             if (candiateMinY > _minBounds.y)
@@ -1568,7 +1571,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
         }
         if (minPosScreenCo != int.MaxValue)
         {
-            float candiateMinX = minPosScreenCo * 1.0f;
+            float candiateMinX = minPosScreenCo * 1.0f * FullScreenW;
             if (candiateMinX > _minBounds.x)
                 _minBounds.x = candiateMinX;
 

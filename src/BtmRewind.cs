@@ -496,7 +496,12 @@ public class BtmRewind : MonoBehaviour
 			// refused.
 			currentKeyFrame--;
 		}
-		catch (Exception) { }
+		catch (Exception)
+		{
+			// A failed load must not leave the game paused at time scale 0.
+			if (this.paused)
+				this.unpause();
+		}
 
 		return true;
 	}

@@ -199,6 +199,7 @@ public class BtmSprite : MonoBehaviour {
 	}
 
 	public void SetMaterial(Material _material) {
+		m_material = _material;
 		if (_material != null) {
 			m_meshRenderer.material = _material;
 		} else {
@@ -310,7 +311,7 @@ public class BtmSprite : MonoBehaviour {
 		if (m_uvScale != 1f || UvOffset > 0f) {
 			// Texture repeats once per 1/uvScale units along the longer axis, e.g. length 6 at
 			// scale 2 gives v from 0 to 12.
-			float uvWidth = 1f / m_uvScale;
+			float uvWidth = m_uvScale;
 
 			float dx = Mathf.Abs(vertices[3].x - vertices[0].x);
 			float dy = Mathf.Abs(vertices[3].y - vertices[0].y);
@@ -377,8 +378,8 @@ public class BtmSprite : MonoBehaviour {
 		
 		m_meshFilter.sharedMesh = m_mesh;
 		
-		// Sets the shared material, overwriting any material given earlier to SetMaterial.
-		m_meshRenderer.material = m_SharedMaterial;
+		// Keeps the material given to SetMaterial, or the shared one when none was given.
+		m_meshRenderer.material = m_material != null ? m_material : m_SharedMaterial;
 	}
 	
 	/// <summary>

@@ -40,9 +40,9 @@ public class BtmSubSprite : BtmSprite
             return;
         }
 
-        BtmLevel level = BtmMain.Instance.Level;
+        BtmLevel level = BtmMain.Instance != null ? BtmMain.Instance.Level : null;
         // An inactive object still draws, but only when the ground skin is VoidWater.
-        if( level.GroundSkin != BtmBlockPalette.PaletteSlot.VoidWater && !gameObject.activeInHierarchy )
+        if( level != null && level.GroundSkin != BtmBlockPalette.PaletteSlot.VoidWater && !gameObject.activeInHierarchy )
         {
             return;
         }
@@ -388,14 +388,14 @@ public class BtmSubSprite : BtmSprite
 		uvs[3]= endUvBis; 
 		mesh.uv = uvs;
 
-		// Triangles, normals and colors are set only at creation. Reused meshes keep theirs, and
-		// _setColor recolors every tile.
+		// Triangles and normals are set only at creation and reused meshes keep theirs. Colors are
+		// set every time, since a pooled mesh may hold a color from before the last SetColor.
 		if(!alreadyMesh)
 		{
 			mesh.triangles = Quad.triangles;
 			mesh.normals = Quad.normals;
-			mesh.colors32 = Quad.colors(_color);
 		}
+		mesh.colors32 = Quad.colors(_color);
 		// Bounds follow the new vertices so culling uses the new tile shape.
 		mesh.RecalculateBounds();
 	}
@@ -494,7 +494,9 @@ public class SubmeshTest : MonoBehaviour
     public void _updateOrientation()
     {
         // Right with Amplitude 10, OffsetBegin 0.5 and OffsetEnd 0.2 orients from (-0.5, 0) to
-        // (10.2, 0).
+        // (10.2, 0). Before a direction is set there is no sprite yet to orient.
+        if (subSprite == null)
+            return;
         Vector2 dir = (end - start);
         dir.Normalize();
         Vector2 ofsStart = (dir * -1.0f) * OffsetBegin;

@@ -71,9 +71,8 @@ public class ForegroundDecoratorSpawner : ActorBase
 		if(Items == null || Items.Length == 0)
 			return;
 
-		// Wraps the ID into range, e.g. ID 7 with 3 items picks item 1. A negative ID stays
-		// negative.
-		m_itemID = m_itemID % Items.Length;
+		// Wraps the ID into range, e.g. ID 7 with 3 items picks item 1 and ID -1 picks item 2.
+		m_itemID = (m_itemID % Items.Length + Items.Length) % Items.Length;
 
 		m_item = Instantiate( Items[m_itemID] ) as DecorationItem;
 		m_item.transform.parent = transform;

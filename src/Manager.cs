@@ -30,8 +30,11 @@ public static class Manager {
 	public static MenuManager menu {
 		get { return _menu; }
 		set {
-			// Input on the new top menu follows MenuManager.allowInput.
+			// Input on the new top menu follows MenuManager.allowInput; the menu below is disabled
+			// until it is on top again.
 			if(value != null) {
+				if(menuStack.Count > 0)
+					menuStack.Peek().enabled = false;
 				_menu = value;
 				menuStack.Push(value);
 				_menu.enabled = MenuManager.allowInput;

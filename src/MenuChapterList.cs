@@ -320,8 +320,8 @@ public class MenuChapterList : BaseAnimationPlayer {
         case SwipeState.SwipingInertia:
             if (Mathf.Abs(inertia) > swipeInertiaThreashold) {
                 swipeInertia = inertia * swipeInertiaMultiplier;
-                // Snaps the throw to whole slots: 619/350 = 1.77, +0.5 truncates to 2, giving 700.
-                swipeInertia = (int)(swipeInertia / slotGranularity + 0.5f) * slotGranularity;   // example: rounds 619 to 700, rounds 729 to 700
+                // Snaps the throw to whole slots: 619/350 = 1.77 rounds to 2, giving 700; -619 gives -700.
+                swipeInertia = Mathf.RoundToInt(swipeInertia / slotGranularity) * slotGranularity;   // example: rounds 619 to 700, rounds 729 to 700
                 // Inertia is taken relative to the current offset, so the sum lands on a slot
                 // boundary.
                 swipeInertia -= swipeOffset;

@@ -235,8 +235,7 @@ public class MenuScreenGallery : MenuScreen
 
 	private void enableChangePageButtonsIfNeeded()
 	{
-		// Any tab with at least one page turns on page turning.
-		var enable = currentTabData.controller.pageCount >= 1;
+		var enable = currentTabData.controller.pageCount >= 2;
 		buttonPrevPage.button.enabled = enable;
 		buttonNextPage.button.enabled = enable;
 
@@ -256,10 +255,10 @@ public class MenuScreenGallery : MenuScreen
 	{
 		if (_doublePageCount > 1)
 		{
-			// Example: double page 1 of 3 shows "- 3 / 8 -" and "- 4 / 8 -", because the total is
-			// (count + 1) * 2.
-			pageNumber1.text = pageNumberFormat.format(_iDoublePage * 2 + 1, (_doublePageCount + 1) * 2);
-			pageNumber2.text = pageNumberFormat.format(_iDoublePage * 2 + 2, (_doublePageCount + 1) * 2);
+			// Example: double page 1 of 3 shows "- 3 / 6 -" and "- 4 / 6 -", because the total is
+			// count * 2.
+			pageNumber1.text = pageNumberFormat.format(_iDoublePage * 2 + 1, _doublePageCount * 2);
+			pageNumber2.text = pageNumberFormat.format(_iDoublePage * 2 + 2, _doublePageCount * 2);
 			pageNumber1.transform.localAngle(UnityEngine.Random.Range(-pageNumberAngleRandom, pageNumberAngleRandom));
 			pageNumber2.transform.localAngle(UnityEngine.Random.Range(-pageNumberAngleRandom, pageNumberAngleRandom));
 		}

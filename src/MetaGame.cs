@@ -21,7 +21,8 @@ public static class MetaGame {
 	public const int	maxMemoryBarCount = officialChapterCount * normalLevelsPerChapter;
 	public const float	completionTotal = 1.0000001f;
 	/// <summary>
-	/// Normal chapter: 5 x (0.004 + 3 x 0.004 + 0.004) + 0.012 = 0.116.
+	/// Normal chapter: 5 x (0.004 + 3 x 0.004 + 0.004), the bonus level's exit 0.004 and its key
+	/// 0.012 = 0.116.
 	/// </summary>
 	public const float	completionChapterNormal = 0.11600001f;
 	public const float	completionChapterNoBonus = 0.10000001f;

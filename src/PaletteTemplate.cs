@@ -94,12 +94,12 @@ public class PaletteTemplate<Type, Enum> : ScriptableObject where Type : new() w
         if(ID < 0)
         {
             ID = -ID - 1;
-            ID %= (m_palette.Length-1);
+            ID %= m_palette.Length;
             ID = (m_palette.Length-1)-ID;
         }
         else if(ID >= m_palette.Length)
         {
-            ID %= (m_palette.Length-1);
+            ID %= m_palette.Length;
         }
         return ID;
     }

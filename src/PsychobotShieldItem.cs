@@ -42,6 +42,8 @@ public class PsychobotShieldItem : BaseMonoBehaviour
 
 	private void onImpulseDone()
 	{
+		// Hidden again, so the next impulseBlock shows the item.
+		this.visible = false;
 		base.gameObject.SetActive(false);
 	}
 

@@ -35,11 +35,11 @@ public class RadioButtonGroup : BaseMonoBehaviour
 
 		this.lastSelected = this.startOption;
 
-		// Assumes graphicsOption is a valid index whenever the static flag is set.
-		if (graphicsVisible)
+		// A group without the option (index -1) has nothing to show.
+		if (graphicsVisible && this.graphicsOption >= 0)
 			this.radioButtons[this.graphicsOption].toggle.gameObject.SetActive(true);
 
-		if (cheatVisible)
+		if (cheatVisible && this.cheatOption >= 0)
 			this.radioButtons[this.cheatOption].toggle.gameObject.SetActive(true);
 	}
 
@@ -62,7 +62,9 @@ public class RadioButtonGroup : BaseMonoBehaviour
 			if (a != _selected)
 				this.radioButtons[a].setActive(false);
 
-		this.radioButtons[_selected].setActive(true);
+		// -1, no toggle checked, leaves every page off.
+		if (_selected >= 0)
+			this.radioButtons[_selected].setActive(true);
 		this.lastSelected = _selected;
 	}
 

@@ -194,11 +194,11 @@ public class RejectArrows : MonoBehaviour
 	/// </summary>
 	public void Hide(bool _baseArrow, bool _trails) {
 		if (_baseArrow) {
-			ShowTrails(0);
+			ShowBaseArrows(null, 0, 0);
 		}
 
 		if (_trails) {
-			ShowBaseArrows(null, 0, 0);
+			ShowTrails(0);
 		}
 
 		StopAllCoroutines();

@@ -62,9 +62,7 @@ public class RejectCanonShieldManager
         if (instance != null)
         {
             activeCanonShieldsPool.Remove(instance);
-            // The shield goes back to the pool right away, before Stop finishes, so the done
-            // callback may Remove and Push it a second time.
-            canonShieldsPool.Push(instance);
+            // The done callback puts the shield back in the pool once it has faded out.
             instance.Stop(_onCanonShieldDone, main.Rewinding);
 
             Manager.feedback.play(FeedbackBank.block.canonShieldDisapear, _actorToUnfollow.getScreen(), _actorToUnfollow.position);

@@ -12,7 +12,7 @@ public class WindTrail
 	protected BtmSprite m_visual;
 
 	/// <summary>
-	/// Cached end points are stored without m_offset and, for a mirrored owner, after the x flip.
+	/// Cached end points are stored without m_offset and, for a mirrored owner, before the x flip.
 	/// </summary>
 	protected Vector2 m_lastJoinStart = Vector2.zero;
 
@@ -259,17 +259,17 @@ public class WindTrail
 		if (_bForce || this.m_bRefreshThisFrame || Math.Abs(this.m_lastJoinStart.x - _startx) > 0.001f || Math.Abs(this.m_lastJoinStart.y - _starty) > 0.001f || Math.Abs(this.m_lastJoinEnd.x - _endx) > 0.001f || Math.Abs(this.m_lastJoinEnd.y - _endy) > 0.001f || Math.Abs(this.m_lastMaxDist - _maxDist) > 0.001f)
 		{
 			this.m_bRefreshThisFrame = false;
+			this.m_lastJoinStart.x = _startx;
+			this.m_lastJoinStart.y = _starty;
+			this.m_lastJoinEnd.x = _endx;
+			this.m_lastJoinEnd.y = _endy;
+			this.m_lastMaxDist = _maxDist;
 			if (this.m_owner.transform.localScale.x < 0f)
 			{
 				// A mirrored owner (negative x scale) reflects the end x around the owner's x:
 				// owner at 5, end at 8 becomes 2.
 				_endx = this.m_owner.x + (this.m_owner.x - _endx);
 			}
-			this.m_lastJoinStart.x = _startx;
-			this.m_lastJoinStart.y = _starty;
-			this.m_lastJoinEnd.x = _endx;
-			this.m_lastJoinEnd.y = _endy;
-			this.m_lastMaxDist = _maxDist;
 			this.m_visual.Orientate(_startx + this.m_offset.x, _starty + this.m_offset.y, _endx + this.m_offset.z, _endy + this.m_offset.w, _maxDist);
 		}
 		this.m_visual.SpecificDraw();

@@ -27,9 +27,9 @@ public class tk2dPatch : tk2dSprite
     protected override void Update()
     {
         base.Update();
-        // boneEnd must be assigned here. Only positions are refreshed when the bone moves; UVs and
-        // triangles stay as Build left them.
-        if (!boneEnd.hasChanged) return;
+        // Without a bone the curve is straight and never moves. Only positions are refreshed when
+        // the bone moves; UVs and triangles stay as Build left them.
+        if (!boneEnd || !boneEnd.hasChanged) return;
         boneEnd.hasChanged = false;
         SetPositions(meshVertices);
         mesh.vertices = meshVertices;
@@ -53,11 +53,13 @@ public class tk2dPatch : tk2dSprite
             mesh.hideFlags = HideFlags.HideAndDontSave;
             GetComponent<MeshFilter>().sharedMesh = mesh;
         }
-        // Two rows of tessellation+1 vertices, so tessellation 4 gives 10. Vertices are assigned
-        // before triangles because Unity rejects indices beyond the current vertex count.
+        // Two rows of tessellation+1 vertices, so tessellation 4 gives 10. The mesh is cleared and
+        // vertices are assigned before triangles because Unity rejects indices beyond the current
+        // vertex count.
         int verticesCount = (tessellation + 1) * 2;
         Array.Resize(ref meshVertices, verticesCount);
         SetPositions(meshVertices);
+        mesh.Clear();
         mesh.vertices = meshVertices;
         
         Array.Resize(ref meshColors, verticesCount);

@@ -32,19 +32,29 @@ public class tk2dSubSpriteSimple : tk2dSprite
 	}
 
 	protected override void UpdateVertices() {
+		// The scale may have changed, so the trim is applied again even if its values did not.
+		tLeftOld = -1f;
 		updateVertices();
 	}
 	
 	public override void Build() {
 		base.Build();
+		// The base build leaves the mesh untrimmed, as all-zero trims would.
+		tLeftOld = tRightOld = tUpOld = tDownOld = 0f;
 		updateVertices();
 	}
 
 	//updates vertices if something's changed.
 	private void updateVertices() {
 		
-		// When every trim is zero or below, the mesh is left as built and no values are recorded.
-		if(tLeft<=0.0f && tRight<=0.0f && tUp<=0.0f && tDown<=0.0f) return;
+		// When every trim is zero or below, an earlier trim is undone by building the mesh again.
+		if(tLeft<=0.0f && tRight<=0.0f && tUp<=0.0f && tDown<=0.0f) {
+			if(isDirty()) {
+				markAsNotDirty();
+				base.Build();
+			}
+			return;
+		}
 		if(!isDirty()) return;
 		// Recorded before rebuilding, so later calls skip the work until a trim value changes.
 		markAsNotDirty();

@@ -161,16 +161,24 @@ public class PiecesTests : GameTest
 	[Fact]
 	public void CanonShootsTheBlockInFrontUnderItsShield()
 	{
-		PlayOnGround(4, 8, none, Item(Slot.Canon, 1, 1, device(eDirection.East, true, (int)Canon.eMode.Auto)), Item(Slot.Stone, 1, 2));
+		PlayOnGround(4, 8, none, Item(Slot.Canon, 1, 1, device(eDirection.East, true, (int)Canon.eMode.Auto)), Item(Slot.Stone, 1, 2), Item(Slot.Stone, 2, 2));
 		ActorBase stone = ScreenActor(1, 2);
+		ActorBase second = ScreenActor(2, 2);
 
 		RunFrames(40);
 		Assert.Equal(BtmBlockBase.eBlockState.BS_MagnetGroupFlying, ((BtmBlockBase)stone).State);
 		Assert.Same(stone, active<RejectCanonShield>().FollowingActor);
 
-		// It flies to the border; the shield goes once its particles are gone.
-		RunFrames(600);
+		// It flies to the border. The stone that stood on it has fallen in front of the canon and
+		// flies next, under a shield of its own while the first one fades out.
+		RunFrames(160);
 		Assert.Same(stone, ScreenActor(1, 8));
+		Assert.Equal(BtmBlockBase.eBlockState.BS_MagnetGroupFlying, ((BtmBlockBase)second).State);
+		Assert.Contains(second, System.Array.ConvertAll(Object.FindObjectsOfType<RejectCanonShield>(), _s => _s.FollowingActor));
+
+		// The shields go once their particles are gone.
+		RunFrames(600);
+		Assert.Same(second, ScreenActor(1, 7));
 		Assert.Null(active<RejectCanonShield>());
 	}
 
