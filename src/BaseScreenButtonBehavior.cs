@@ -80,6 +80,12 @@ public abstract class BaseScreenButtonBehavior : BaseMonoBehaviour {
 		}
 	}
 
+	protected void OnDestroy()
+	{
+		if(screen)
+			screen.onFocusStateChanged -= onScreenFocusChanged;
+	}
+
 	/// <summary>
 	/// Only subscribed when a MenuScreen ancestor exists, so screen is never null here.
 	/// </summary>

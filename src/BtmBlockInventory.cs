@@ -40,13 +40,13 @@ public class BtmBlockInventory
     
     public      bool    IsFull()
     {
-        return m_itemIDs.Count >= m_owner.MaxItemInInventory;
+        // A limit of zero means unlimited, as in CanAddItem.
+        return m_owner.MaxItemInInventory != 0 && m_itemIDs.Count >= m_owner.MaxItemInInventory;
     }
     
     public      bool    CanAddItem(int _ID)
     {
-        // A limit of zero means unlimited, so adding always succeeds here even though IsFull
-        // reports true at zero.
+        // A limit of zero means unlimited, so adding always succeeds here.
         if (m_owner.MaxItemInInventory == 0)
         {
             return true;

@@ -174,8 +174,8 @@ public class BtmBlockPalette : ScriptableObject
     }
 
     /// <summary>
-    /// Wraps an ID shifted by _shift around the palette, but the modulus is Length - 1. For
-    /// example, with Length 10, 12 gives 3 and -1 gives 9.
+    /// Wraps an ID shifted by _shift around the palette. For example, with Length 10, 12 gives 2
+    /// and -1 gives 9.
     /// </summary>
     public int GetNextItem(int _ID, int _shift)
     {
@@ -183,12 +183,12 @@ public class BtmBlockPalette : ScriptableObject
         if (ID < 0)
         {
             ID = -ID - 1;
-            ID %= (m_palette.Length - 1);
+            ID %= m_palette.Length;
             ID = (m_palette.Length - 1) - ID;
         }
         else if (ID >= m_palette.Length)
         {
-            ID %= (m_palette.Length - 1);
+            ID %= m_palette.Length;
         }
         return ID;
     }

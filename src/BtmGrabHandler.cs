@@ -290,8 +290,8 @@ public class BtmGrabHandler
     private void _positionnateHint(BtmBlockBase block, GrabHint _hint, ref BtmCellID _cell)
     {
         // The move and source change happen only when the block's cell differs from the cached
-        // one.
-        if (block.GlobalCoID != _cell.x || _cell.y != block.GlobalLiID)
+        // one, or the hint shows another block or none.
+        if (block.GlobalCoID != _cell.x || _cell.y != block.GlobalLiID || _hint.FeedbackSource != block)
         {
             _cell.x = block.GlobalCoID;
             _cell.y = block.GlobalLiID;

@@ -172,9 +172,11 @@ public class MainMenu : BaseMonoBehaviour
 			return true;
 		}
 
-		// The music changes even if the animated transition is then refused.
-		applyBackgroundMusic(_screen);
-		return goToScreenInternal(_screen);
+		// The music changes only when the animated transition is accepted.
+		bool changed = goToScreenInternal(_screen);
+		if (changed)
+			applyBackgroundMusic(_screen);
+		return changed;
 	}
 
 	void applyBackgroundMusic(MainMenuScreen _screen)

@@ -60,6 +60,7 @@ public class MenuChapterSlot : BaseMonoBehaviour {
     public void takeRobot(MenuChapterSlot _fromSlot, int _iChapter) {
         // Writes the field directly so the chapterIndex setter does not build a new robot.
         _chapterIndex = _iChapter;
+        chapterState = _fromSlot.chapterState;
         if (robot != null)
             Destroy(robot.gameObject);
         robot = _fromSlot.robot;

@@ -107,7 +107,7 @@ public class MenuOptionsControls : BaseMonoBehaviour
 
 		Manager.input.startGamepadConfiguration();
 
-		buttonsPanel.setActive(disableGamepadColliders, false);
+		buttonsPanel.setActive(buttonColliders, false);
 		disableGamepadPanel.setActive(disableGamepadColliders, false);
 
 		configurePanel.color.a	 = 1;
@@ -118,7 +118,7 @@ public class MenuOptionsControls : BaseMonoBehaviour
 		configurePanel.color.a = 0;
 
 		disableGamepadPanel.setActive(disableGamepadColliders, true);
-		buttonsPanel.setActive(disableGamepadColliders, true);
+		buttonsPanel.setActive(buttonColliders, true);
 
 		Manager.input.endGamepadConfiguration(_success);
 		nguiCamera.enabled = true;

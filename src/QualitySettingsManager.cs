@@ -88,6 +88,7 @@ public class QualitySettingsManager : BaseMonoBehaviour
 	public void applyAndSave(QualityLevel _customLevel)
 	{
 		apply(_customLevel);
+		currentLevel = customQualityIndex;
 
 		_customLevel.name = customLevelName;
 
@@ -97,6 +98,7 @@ public class QualitySettingsManager : BaseMonoBehaviour
 	public void applyAndSave(int _iLevel)
 	{
 		apply(_iLevel);
+		currentLevel = _iLevel;
 
 		save(qualityLevels[_iLevel]);
 	}

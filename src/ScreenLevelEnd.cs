@@ -251,8 +251,8 @@ public class ScreenLevelEnd : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Also turns shaking on and starts it, even when disabling. The shaking only runs while
-    /// allowButtonsShakeSequence is true, and the button handlers clear it.
+    /// Also turns shaking on and starts it when enabling, and off when disabling. The shaking only
+    /// runs while allowButtonsShakeSequence is true, and the button handlers clear it.
     /// </summary>
     void enableButtons(bool _enabled)
     {
@@ -263,7 +263,7 @@ public class ScreenLevelEnd : BaseMonoBehaviour
         // Community
         communityRoot.SetActive(false);
 
-        allowButtonsShakeSequence = true;
+        allowButtonsShakeSequence = _enabled;
         startShakeButtons();
     }
 

@@ -83,8 +83,11 @@ public class ScreenshotManager : BaseMonoBehaviour
 		hideStuff();
 		// ReadPixels needs the frame to be fully rendered.
 		yield return new WaitForEndOfFrame();
-		takeScreenshot();
-		restoreStuff();
+		try {
+			takeScreenshot();
+		} finally {
+			restoreStuff();
+		}
 	}
 
 	void takeScreenshot() {

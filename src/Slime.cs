@@ -418,7 +418,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
                 _actorColliding.x = x - (float)_repulseDirx * 1.0f;
             }
             // The slime turns only when the push comes from the side it was walking toward.
-            if (m_factorDirectionMoves.x * _repulseDirx > 0.0f)
+            if (m_factorDirectionMoves.x * _repulseDirx < 0.0f)
             {
                 _goToState(eMoveState.Pivoting);
             }
@@ -1314,7 +1314,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
                 int dirx = _actor.GlobalCoID - GlobalCoID;
                 int diry = _actor.GlobalLiID - GlobalLiID;
                 // A diagonal neighbour is reported as purely vertical.
-                if (dirx * diry > 0)
+                if (dirx * diry != 0)
                 {
                     dirx = 0;
                 }

@@ -70,8 +70,8 @@ public class SwitchLinkFeedbackManager
                 from.z = FeedbackZ;
                 to.z = FeedbackZ;
 
-                // The check is made on the observer's anchor, not the switch's.
-                bool bSameScreen = level.CurrentScreen.Contains(from.x, from.y);
+                // Both anchors, the observer's and the switch's, must lie on the current screen.
+                bool bSameScreen = level.CurrentScreen.Contains(from.x, from.y) && level.CurrentScreen.Contains(to.x, to.y);
 
                 if (!bSameScreen)
                 {
@@ -212,6 +212,11 @@ public class SwitchLinkFeedbackManager
 
             return false;
         }
+
+        public void Stop()
+        {
+            Manager.feedback.stop(ref feedbackH);
+        }
     }
 
     public void LateUpdateManaged()
@@ -241,6 +246,11 @@ public class SwitchLinkFeedbackManager
 
     public void Destroy()
     {
+        // Items still in flight stop their looping particle.
+        for (int i = 0; i < items.Count; i++)
+        {
+            items[i].Stop();
+        }
         items.Clear();
         itemsDone.Clear();
     }

@@ -47,12 +47,12 @@ public class Vignetting : BaseMonoBehaviour {
 	}
 
 	/// <summary>
-	/// The setter doubles x but the getter returns it unchanged, so reading scale and writing it
-	/// back doubles the width each time.
+	/// The setter doubles x and the getter halves it, so reading scale and writing it back keeps the
+	/// width.
 	/// </summary>
 	public Vector3 scale {
 		get {
-			return new Vector3(horizontalLength, verticalLenght, 1f);
+			return new Vector3(horizontalLength * 0.5f, verticalLenght, 1f);
 		}
 		set {
 			horizontalLength = value.x * 2f;
