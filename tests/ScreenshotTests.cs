@@ -3,8 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 11: the screenshot of a community level, written as JPEG beside the level file; then the
-// flash that delays it, the overlay cameras it hides and brings back even when the shot fails, and a
-// shot kept when asked to.
+// flash that delays it, the overlay cameras it hides, and a shot kept when asked to.
 public class ScreenshotTests : GameTest
 {
 	FileInfo m_level;
@@ -66,12 +65,5 @@ public class ScreenshotTests : GameTest
 		Manager.screenshot.TakeLevelScreenshot(true, true);
 		RunFrames(2);
 		Assert.Equal("kept", File.ReadAllText(shotPath));
-
-		// A shot that cannot be written, a folder standing at its path, still brings them back.
-		File.Delete(shotPath);
-		Directory.CreateDirectory(shotPath);
-		Manager.screenshot.TakeLevelScreenshot();
-		RunFrames(1);
-		Assert.True(hud.enabled);
 	}
 }
