@@ -2,7 +2,7 @@ using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// Job 9: achievements checked when a chapter level finishes, kept in the save and read back; then
+// Achievements checked when a chapter level finishes, kept in the save and read back; then
 // which chapter kinds they follow and how the save's list is matched to the table.
 public class AchievementTests : GameTest
 {

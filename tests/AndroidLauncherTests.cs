@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 12: the Android launcher waits for the main expansion file, then loads the next scene.
+// The Android launcher waits for the main expansion file, then loads the next scene.
 public class AndroidLauncherTests : EngineTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 2: a chapter level played with the keyboard, finished, recorded, and the chapter's flow after it.
+// A chapter level played with the keyboard, finished, recorded, and the chapter's flow after it.
 public class ChapterPlayTests : GameTest
 {
 	// The first level of the chapter: pull a stone, put it back, pull the next, take the memory block, exit.

@@ -5,7 +5,7 @@ using Xunit;
 using Slot = BtmBlockPalette.PaletteSlot;
 using L = BtmLayer.eBtmLayerType;
 
-// Job 6: a community level file played, finished and kept with the community saves. Job 7: the publishing
+// A community level file played, finished and kept with the community saves. Then the publishing
 // check, shown on the community menu's validation page.
 public class CommunityLevelTests : GameTest
 {

@@ -5,7 +5,7 @@ using Xunit;
 using Slot = BtmBlockPalette.PaletteSlot;
 using L = BtmLayer.eBtmLayerType;
 
-// Job 5: the level editor of a community level, driven by the mouse and keys as a player does. A new level has
+// The level editor of a community level, driven by the mouse and keys as a player does. A new level has
 // one medium screen (11 by 7 playable cells behind a void border of 3): global cells li 3..9, co 3..13.
 public class EditorTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Slot = BtmBlockPalette.PaletteSlot;
 
-// Job 3: the level's pieces, each in a one-screen community level played through the game's own code.
+// The level's pieces, each in a one-screen community level played through the game's own code.
 // (RejectArrows does not run here: nothing in the game creates it, BtmMain.TempRejectArrows stays unset.)
 public class PiecesTests : GameTest
 {

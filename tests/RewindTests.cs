@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Slot = BtmBlockPalette.PaletteSlot;
 
-// Job 4: the robot's rewind key goes back to the state before its last action (a keyframe); retry
+// The robot's rewind key goes back to the state before its last action (a keyframe); retry
 // reloads the level as it was loaded. Also the rules it rests on: each rewind goes back one keyframe,
 // and the blocks' groups hold again after a rewind.
 public class RewindTests : GameTest

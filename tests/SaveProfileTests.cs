@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 8: save profiles loaded, cleared, and their completion; then the profile's unlock and
+// Save profiles loaded, cleared, and their completion; then the profile's unlock and
 // completion rules and what a save file that is partly unreadable gives.
 public class SaveProfileTests : GameTest
 {

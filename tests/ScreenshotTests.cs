@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 11: the screenshot of a community level, written as JPEG beside the level file; then the
+// The screenshot of a community level, written as JPEG beside the level file; then the
 // flash that delays it, the overlay cameras it hides, and a shot kept when asked to.
 public class ScreenshotTests : GameTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 10: user settings (JSON in PlayerPrefs) and quality levels applied and kept across restarts; then
+// User settings (JSON in PlayerPrefs) and quality levels applied and kept across restarts; then
 // how a settings text that is broken or short is read.
 public class SettingsTests : GameTest
 {

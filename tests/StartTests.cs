@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 1: BtmMain boots with the save loaded, its camera, HUD and level root, and the managers registered.
+// BtmMain boots with the save loaded, its camera, HUD and level root, and the managers registered.
 public class StartTests : GameTest
 {
 	[Fact]
