@@ -54,7 +54,7 @@ public class AchievementManager : BaseMonoBehaviour {
         // collect 1 mb per level achievement
         bool collect1mb = true;
         // Needs all three memory blocks of the level, slots 0 to 2.
-        for (int i = 0; i < 3; ++i) {
+        for (int i = 0; i < MetaGame.memoryBlocksPerLevel; ++i) {
             if (!inventory.GetMemoryBlock(i))
                 collect1mb = false;
         }
@@ -64,12 +64,12 @@ public class AchievementManager : BaseMonoBehaviour {
 
         // unlock all MB
         var mbCount = BtmGameProfile.current.memoryBlockCount;
-        if (mbCount >= 120) {
+        if (mbCount >= MetaGame.maxMemoryBlockCount) {
             profile.collect120MemoryBlocks.achieve();
         }
 
         int memoryBarCount = BtmGameProfile.current.memoryBarCount;
-        if (memoryBarCount >= 40) {
+        if (memoryBarCount >= MetaGame.maxMemoryBarCount) {
             profile.collect40MemoryBars.achieve();
         }
 
@@ -111,8 +111,8 @@ public class AchievementManager : BaseMonoBehaviour {
         if (!_levelInfo.chapterSave.isBigMamaChapter &&_levelInfo.chapterSave.state == ChapterState.Repaired) {
             // Maps the chapter to its robot number. The returned value must be a valid index into
             // repairRobots.
-            int numRepair = BtmGameProfile.current.getRobotChapterIndex(_levelInfo.chapterIndex);
-            profile.repairRobots[numRepair].achieve();
+            int robotIndex = BtmGameProfile.current.getRobotChapterIndex(_levelInfo.chapterIndex);
+            profile.repairRobots[robotIndex].achieve();
         }
 
         // bonus levels special achievements
@@ -130,8 +130,8 @@ public class AchievementManager : BaseMonoBehaviour {
 
                 // Counts inventory actors whose ID matches the required item type. Null slots are
                 // skipped.
-                var items = inventory.InventoryActors.count(b => b && b.ID == (int)achievement.itemType);
-                if(items >= achievement.itemCount) {
+                var itemCount = inventory.InventoryActors.count(actor => actor && actor.ID == (int)achievement.itemType);
+                if(itemCount >= achievement.itemCount) {
                     profile.achievements[i].achieve();
                 }
             }

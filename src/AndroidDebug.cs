@@ -382,13 +382,13 @@ public class AndroidDebug : BaseMonoBehaviour
     /// </summary>
     private int findNexFaceblockId()
     {
-        int nextId = (faceblockId + 1) % 63;
-        int maxRetry = 0;
+        int nextId = (faceblockId + 1) % BtmBlockPalette.NumSlots;
+        int retryCount = 0;
         while (!BtmGameplayTable.Current.m_defaultBlockPalette[(BtmBlockPalette.PaletteSlot)nextId].showInFaceblock)
         {
-            nextId = (nextId + 1) % 63;
-            ++maxRetry;
-            if (maxRetry > 100)
+            nextId = (nextId + 1) % BtmBlockPalette.NumSlots;
+            ++retryCount;
+            if (retryCount > 100)
             {
                 return -1;
             }

@@ -162,7 +162,7 @@ public class BtmBlockBattery : BtmBlockElectric
     {
         if (m_level != null)
         {
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < (int)eDir.Count; ++i)
             {
                 if (_canConnect(i))
                 {

@@ -154,10 +154,10 @@ public class BtmGrabHandler
     
     private void _build()
     {
-        GameObject _feedbackPrefab = BtmMain.Instance.GameplayTable.m_decorationPalette.GetItem(DecorationType.GrabHintCode);
+        GameObject feedbackPrefab = BtmMain.Instance.GameplayTable.m_decorationPalette.GetItem(DecorationType.GrabHintCode);
     
-        m_feedbackEast = (GameObject.Instantiate(_feedbackPrefab) as GameObject).GetComponent<GrabHint>();
-        m_feedbackWest = (GameObject.Instantiate(_feedbackPrefab) as GameObject).GetComponent<GrabHint>();
+        m_feedbackEast = GameObject.Instantiate(feedbackPrefab).GetComponent<GrabHint>();
+        m_feedbackWest = GameObject.Instantiate(feedbackPrefab).GetComponent<GrabHint>();
         
         m_feedbackEast.transform.parent = m_root;
         m_feedbackWest.transform.parent = m_root;

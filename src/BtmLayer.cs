@@ -108,8 +108,8 @@ public class BtmLayer
         {
 			// Uses the void width, not the void height, as the column margin for the top and
 			// bottom rows, so with a void width of 0 or 1 the outline rows span every column.
-			int numVoidHCapped = Mathf.Max(0, numScreenVoidW - 1);
-			for( int j = numVoidHCapped; j < m_actorGrid.ColumnCount - numVoidHCapped; ++j )
+			int numVoidWCapped = Mathf.Max(0, numScreenVoidW - 1);
+			for( int j = numVoidWCapped; j < m_actorGrid.ColumnCount - numVoidWCapped; ++j )
 			{
 				// Runs once with u = 1, so only the innermost void row next to the playable area
 				// gets an outline; the outer void rows are covered by the merged filler.
@@ -140,7 +140,7 @@ public class BtmLayer
 				int j = numScreenVoidW - (int)u;
 				// Leaves out the top and bottom void rows, which the horizontal pass above has
 				// already filled.
-				for( int i = (int)numScreenVoidH; i < m_actorGrid.LineCount - numScreenVoidH; ++i)
+				for( int i = numScreenVoidH; i < m_actorGrid.LineCount - numScreenVoidH; ++i)
 				{
 					if( m_actorGrid.GetElemAt( i, j ) == null )
                     {
@@ -242,9 +242,7 @@ public class BtmLayer
 
 		// Physics is passed as true only for the physics layer, so void actors on other layers do
 		// not collide.
-		ActorBase block = BtmFactory.CreateActor( 31, px, py, m_screen.Level, this, (m_type == eBtmLayerType.BLT_Physics) );
-
-		return block;
+		return BtmFactory.CreateActor( BtmBlockPalette.VoidID, px, py, m_screen.Level, this, (m_type == eBtmLayerType.BLT_Physics) );
 	}
 
 	/// <summary>
@@ -272,8 +270,8 @@ public class BtmLayer
 					continue;
                 }
 
-				m_helperID.x = (int)i;
-				m_helperID.y = (int)j;
+				m_helperID.x = i;
+				m_helperID.y = j;
 					
 				// Arguments are passed as (y, x), line first; local cells become global before
 				// snapping to world positions.
@@ -479,14 +477,14 @@ public class BtmLayer
 	/// </summary>
 	public int GetAltitudeAt( int _li, int _co)
 	{
-		bool bIsVoid = false;
+		bool bHitActor = false;
 		int altitude = 0;
 
 		int l = _li;
 
 		if( m_actorGrid != null )
 		{
-			while( bIsVoid == false && l >= 0 )
+			while( bHitActor == false && l >= 0 )
 			{
 				if( m_actorGrid.GetElemAt( l, _co ) == null )
                 {
@@ -495,7 +493,7 @@ public class BtmLayer
 				}
                 else
                 {
-					bIsVoid = true;
+					bHitActor = true;
 				}
 			}
 		}

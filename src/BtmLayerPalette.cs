@@ -63,7 +63,7 @@ public class BtmLayerPalette : ScriptableObject
     /// <summary>
     /// Always four layers, in the order of BtmLayer.eBtmLayerType values.
     /// </summary>
-    [SerializeField] public LayerAttributes[] m_layersAttributes    = new LayerAttributes[4];
+    [SerializeField] public LayerAttributes[] m_layersAttributes    = new LayerAttributes[BtmLayer.NumLayer];
      
     // ------------------------------------------------------------------------
     void OnEnable()
@@ -77,11 +77,11 @@ public class BtmLayerPalette : ScriptableObject
     {
         if(m_layersAttributes == null)
         {
-            m_layersAttributes = new LayerAttributes[4];
+            m_layersAttributes = new LayerAttributes[BtmLayer.NumLayer];
         }
-        else if (m_layersAttributes.Length != 4)
+        else if (m_layersAttributes.Length != BtmLayer.NumLayer)
         { 
-            System.Array.Resize(ref m_layersAttributes, 4);
+            System.Array.Resize(ref m_layersAttributes, BtmLayer.NumLayer);
         }
 
         for(int layerIterator = 0; layerIterator < m_layersAttributes.Length; ++layerIterator)

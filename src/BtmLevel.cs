@@ -98,7 +98,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
     protected LevelType m_type = LevelType.GamePackage;
 
     protected BtmBlockPalette.PaletteSlot m_groundSkin = BtmBlockPalette.PaletteSlot.VoidWater;    //which skin type is used for this level
-    protected int m_groundSkinID = 43; //redundant of above but capable of anything in assembly since it is int
+    protected int m_groundSkinID = BtmBlockPalette.VoidWaterID; //redundant of above but capable of anything in assembly since it is int
 
     protected BtmBlockPalette m_actorPalette = null;//actor references (model pool)
 
@@ -439,9 +439,9 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
     {
         // The enum value indexes screenSizes directly, so LevelScreenSize must stay in Small,
         // Medium, Large order within 0..2.
-        Vector2 a = screenSizes[(int)_size];
-        _x = (int)a.x;
-        _y = (int)a.y;
+        Vector2 dimensions = screenSizes[(int)_size];
+        _x = (int)dimensions.x;
+        _y = (int)dimensions.y;
     }
 
     public LevelScreenSize screenSize
@@ -462,9 +462,9 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
         }
         set
         {
-            Vector2 a = screenSizes[(int)value];
-            ScreenWforSave = (int)a.x;
-            ScreenHforSave = (int)a.y;
+            Vector2 dimensions = screenSizes[(int)value];
+            ScreenWforSave = (int)dimensions.x;
+            ScreenHforSave = (int)dimensions.y;
         }
     }
     #region file related code
@@ -770,9 +770,9 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
     {
         for (int i = 0; i < m_inputBlockers.Count; ++i)
         {
-            IInputBlocker toto = m_inputBlockers[i];
-            if (!toto.IsBlockingInput())
-                m_inputBlockersDone.Add(toto);
+            IInputBlocker blocker = m_inputBlockers[i];
+            if (!blocker.IsBlockingInput())
+                m_inputBlockersDone.Add(blocker);
         }
         for (int i = 0; i < m_inputBlockersDone.Count; ++i)
         {
@@ -1835,7 +1835,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
 
         ActorBase targetActor;
 
-        ActorBase xBlock;
+        ActorBase blockBelow;
         Vector2 targetActorBoundsMin, targetActorBoundsMax;
 
         // column
@@ -1865,13 +1865,13 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
                     {
                         if (_bCollideXvoid || _bCollideYvoid)
                         {
-                            xBlock = GetActorAt(_layer, li - 1, co, null);
-                            if (_collideAgainstAllowedOrNil != null && xBlock != null)
-                                if (!_collideAgainstAllowedOrNil(xBlock))
-                                    xBlock = null;
+                            blockBelow = GetActorAt(_layer, li - 1, co, null);
+                            if (_collideAgainstAllowedOrNil != null && blockBelow != null)
+                                if (!_collideAgainstAllowedOrNil(blockBelow))
+                                    blockBelow = null;
 
 
-                            if (xBlock == null)
+                            if (blockBelow == null)
                             {
                                 // There is no actor here, so the bounds come from the grid cell
                                 // itself. The callbacks then receive a null actor, which tells the
@@ -2131,8 +2131,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
         {
             for (int i = 0; i < m_toDestroy.Count; ++i)
             {
-                ActorBase toapply = m_toDestroy[i];
-                toapply.GppDestroy();
+                m_toDestroy[i].GppDestroy();
             }
 
             m_toDestroy.Clear();
@@ -2187,8 +2186,7 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
     {
         for (int i = 0; i < m_switchObservers.Count; ++i)
         {
-            Observer<BtmBlockSwitch> l_observer = m_switchObservers[i];
-            l_observer.Notify(_subject);
+            m_switchObservers[i].Notify(_subject);
         }
     }
 
@@ -2280,23 +2278,23 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
     {
         if (_referenceSpawn.PlayerID == PlayerSpawn.ePlayerID.Undetermined)
         {
-            bool foundId0 = false;
+            bool idTaken = false;
             // This picks the first player id, in enum order, that no other spawn uses. If all ids
             // are taken, the spawn stays Undetermined.
             foreach (PlayerSpawn.ePlayerID lKey in Enum.GetValues(typeof(PlayerSpawn.ePlayerID)) )
             {
                 if (lKey != PlayerSpawn.ePlayerID.Undetermined)
                 {
-                    foundId0 = false;
+                    idTaken = false;
                     foreach (PlayerSpawn spawn in m_playerSpawns)
                     {
                         if (spawn != _referenceSpawn && spawn.PlayerID == lKey)
                         {
-                            foundId0 = true;
+                            idTaken = true;
                             break;
                         }
                     }
-                    if (!foundId0)
+                    if (!idTaken)
                     {
                         _referenceSpawn.PlayerID = lKey;
                         break;
@@ -2990,16 +2988,16 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
 
     private void CheckIntegrity()
     {
-        List<string> _errors = new List<string>();
+        List<string> errors = new List<string>();
         // A failed check sends the level back to creation context and edit mode before the errors
         // are shown.
-        if (!CheckIntegrity(ref _errors))
+        if (!CheckIntegrity(ref errors))
         {
             Context = LevelContext.EditorCreate;
             ToggleEdit();
 
 
-            Manager.communityMenu.showValidationErrors(_errors.ToArray());
+            Manager.communityMenu.showValidationErrors(errors.ToArray());
         }
     }
 
@@ -3124,9 +3122,9 @@ public class BtmLevel : System.IDisposable, Subject<BtmBlockSwitch>
 
     public void tryApplyDisplayQuality()
     {
-        QualityLevel toapply = Manager.quality.qualityLevels[Manager.quality.customQualityIndex];
+        QualityLevel qualityLevel = Manager.quality.qualityLevels[Manager.quality.customQualityIndex];
 
-        Quality.DisplayDetailsMask newMask = toapply.displayDetailsFlags; ;
+        Quality.DisplayDetailsMask newMask = qualityLevel.displayDetailsFlags; ;
         // Details are only reapplied when the new mask differs from the current one, so that every
         // screen is not rebuilt needlessly.
         if (!Quality.allDisplayDetailFlags.hasFlags(displayDetails, newMask))

@@ -37,16 +37,16 @@ public class BtmLevelChapters : BaseScriptableObject
     /// </summary>
     public int findChapterWithKeyIndex(BtmLevelChapter _chapter)
     {
-        int _index = 0;
+        int keyIndex = 0;
         for (int i = 0; i < Chapters.Length; i++)
         {
             BtmLevelChapter c = Chapters[i];
             if (_chapter == c)
             {
-                return _index;
+                return keyIndex;
             }
 
-            if (c.isGameWithKey) _index++;
+            if (c.isGameWithKey) keyIndex++;
         }
         return -1;
     }

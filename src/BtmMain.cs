@@ -248,7 +248,7 @@ public class BtmMain : MonoBehaviour
 		m_hud				= new BtmHud(this, m_MainCamera);
 
 		// Sizes the camera to a 17 by 11 default until a level supplies its playable size.
-		m_MainCamera.AdjustSize(m_hud, 17, 11);
+		m_MainCamera.AdjustSize(m_hud, BtmLevel.DefaultScreenBlockWidth, BtmLevel.DefaultScreenBlockHeight);
 
 		m_depthSorter		= new DepthSorter(this);
     }
@@ -532,8 +532,7 @@ public class BtmMain : MonoBehaviour
 	}
 	public void forceLoadLevel(FileInfo _file, BtmLevel.LevelMode _startMode, LevelContext _context) {
 		forceHideMenu();
-		var context = _context;
-		LoadLevel(_file, _startMode, false, context);
+		LoadLevel(_file, _startMode, false, _context);
 	}
 
 	//////////

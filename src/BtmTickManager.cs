@@ -11,7 +11,7 @@ public class BtmTickManager
     /// Frames longer than this are skipped for curve channels, so a big hitch does not jump the
     /// curve.
     /// </summary>
-    const float minDt = 1.28f;
+    const float maxDt = 1.28f;
     private BtmLevel m_level;
 
     private BtmTickManagerSettings m_settings;
@@ -91,7 +91,7 @@ public class BtmTickManager
         {
             if (m_settings.channelInfos[i].useCustomSignal)
             {
-                if (dt > minDt)
+                if (dt > maxDt)
                     continue;
 
                 // customSignalTimeFactor scales playback; 2 plays the curve half as fast. A 0

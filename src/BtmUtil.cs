@@ -51,10 +51,10 @@ public static class BtmUtil
     {
         // The last dot anywhere counts, so a dot in a folder name with no file extension cuts
         // there.
-        int v = _path.LastIndexOf('.');
-        if (v != -1)
+        int dotIndex = _path.LastIndexOf('.');
+        if (dotIndex != -1)
         {
-            _path = _path.Substring(0, v);
+            _path = _path.Substring(0, dotIndex);
         }
         return _path;
     }

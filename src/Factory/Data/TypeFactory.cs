@@ -9,8 +9,8 @@ namespace Factory.Data
 	public static class TypeFactory
 	{
 		/// <summary>
-		/// Each id constant, its dictionary entry and its fromBinary case must hold the same
-		/// number; a new type needs all three.
+		/// Each id constant names its type in the dictionary and in the fromBinary and toBinary
+		/// switches; a new type needs all three.
 		/// </summary>
 		public const int iBtmMoveTile = 0;
 
@@ -111,187 +111,187 @@ namespace Factory.Data
 		{
 			{
 				typeof(global::BtmMoveTile),
-				0
+				iBtmMoveTile
 			},
 			{
 				typeof(global::BtmBlockBase),
-				1
+				iBtmBlockBase
 			},
 			{
 				typeof(global::BtmBlockSplit),
-				2
+				iBtmBlockSplit
 			},
 			{
 				typeof(global::BtmBlockSubActor),
-				3
+				iBtmBlockSubActor
 			},
 			{
 				typeof(global::BtmBlockBigMama),
-				4
+				iBtmBlockBigMama
 			},
 			{
 				typeof(global::BtmBlockCanon),
-				5
+				iBtmBlockCanon
 			},
 			{
 				typeof(global::BtmBlockCollector),
-				6
+				iBtmBlockCollector
 			},
 			{
 				typeof(global::BtmBlockDoorBase),
-				7
+				iBtmBlockDoorBase
 			},
 			{
 				typeof(global::BtmBlockDoorItem),
-				8
+				iBtmBlockDoorItem
 			},
 			{
 				typeof(global::BtmBlockFan),
-				9
+				iBtmBlockFan
 			},
 			{
 				typeof(global::BtmBlockGhostSwitch),
-				10
+				iBtmBlockGhostSwitch
 			},
 			{
 				typeof(global::BtmBlockKey),
-				11
+				iBtmBlockKey
 			},
 			{
 				typeof(global::BtmBlockLaserBase),
-				12
+				iBtmBlockLaserBase
 			},
 			{
 				typeof(global::BtmBlockLaserMirror),
-				13
+				iBtmBlockLaserMirror
 			},
 			{
 				typeof(global::BtmBlockMagnet),
-				14
+				iBtmBlockMagnet
 			},
 			{
 				typeof(global::BtmBlockManualBreak),
-				15
+				iBtmBlockManualBreak
 			},
 			{
 				typeof(global::BtmBlockManualSwitch),
-				16
+				iBtmBlockManualSwitch
 			},
 			{
 				typeof(global::BtmBlockMemory),
-				17
+				iBtmBlockMemory
 			},
 			{
 				typeof(global::BtmBlockPaint),
-				18
+				iBtmBlockPaint
 			},
 			{
 				typeof(global::BtmBlockPipe),
-				19
+				iBtmBlockPipe
 			},
 			{
 				typeof(global::BtmBlockPipeEntrance),
-				20
+				iBtmBlockPipeEntrance
 			},
 			{
 				typeof(global::BtmBlockProximitySwitch),
-				21
+				iBtmBlockProximitySwitch
 			},
 			{
 				typeof(global::BtmBlockReceiver),
-				22
+				iBtmBlockReceiver
 			},
 			{
 				typeof(global::BtmBlockSlime),
-				23
+				iBtmBlockSlime
 			},
 			{
 				typeof(global::BtmBlockSlimeRecycler),
-				24
+				iBtmBlockSlimeRecycler
 			},
 			{
 				typeof(global::BtmBlockSwitch),
-				25
+				iBtmBlockSwitch
 			},
 			{
 				typeof(global::BtmBlockVoid),
-				26
+				iBtmBlockVoid
 			},
 			{
 				typeof(global::BtmBlockBattery),
-				27
+				iBtmBlockBattery
 			},
 			{
 				typeof(global::BtmBlockElectric),
-				28
+				iBtmBlockElectric
 			},
 			{
 				typeof(global::BtmBlockElectricAntenna),
-				29
+				iBtmBlockElectricAntenna
 			},
 			{
 				typeof(global::BtmBlockElectricLink),
-				30
+				iBtmBlockElectricLink
 			},
 			{
 				typeof(global::BtmBlockInventoryCleaner),
-				31
+				iBtmBlockInventoryCleaner
 			},
 			{
 				typeof(global::BlockSwitchObserver),
-				32
+				iBlockSwitchObserver
 			},
 			{
 				typeof(global::OrientedBlockWithSwitchElectricBase),
-				33
+				iOrientedBlockWithSwitchElectricBase
 			},
 			{
 				typeof(global::Character),
-				34
+				iCharacter
 			},
 			{
 				typeof(global::Psychobot),
-				35
+				iPsychobot
 			},
 			{
 				typeof(global::Slime),
-				36
+				iSlime
 			},
 			{
 				typeof(global::RejectArrow),
-				37
+				iRejectArrow
 			},
 			{
 				typeof(global::ForegroundDecoratorSpawner),
-				38
+				iForegroundDecoratorSpawner
 			},
 			{
 				typeof(global::ScreenBackgroundSpawner),
-				39
+				iScreenBackgroundSpawner
 			},
 			{
 				typeof(global::ActorBaseRegister),
-				40
+				iActorBaseRegister
 			},
 			{
 				typeof(global::BtmBlockTrigger),
-				41
+				iBtmBlockTrigger
 			},
 			{
 				typeof(global::InvisibleBlockBase),
-				42
+				iInvisibleBlockBase
 			},
 			{
 				typeof(global::PlayerSpawn),
-				43
+				iPlayerSpawn
 			},
 			{
 				typeof(global::Portal),
-				44
+				iPortal
 			},
 			{
 				typeof(global::PortalExit),
-				45
+				iPortalExit
 			}
 		};
 
@@ -319,142 +319,142 @@ namespace Factory.Data
 			// throws InvalidCastException.
 			switch (_actorType)
 			{
-			case 0:
+			case iBtmMoveTile:
 				BtmMoveTile.fromBinary((global::BtmMoveTile)_actor, _actorBytes);
 				break;
-			case 1:
+			case iBtmBlockBase:
 				BtmBlockBase.fromBinary((global::BtmBlockBase)_actor, _actorBytes);
 				break;
-			case 2:
+			case iBtmBlockSplit:
 				BtmBlockSplit.fromBinary((global::BtmBlockSplit)_actor, _actorBytes);
 				break;
-			case 3:
+			case iBtmBlockSubActor:
 				BtmBlockSubActor.fromBinary((global::BtmBlockSubActor)_actor, _actorBytes);
 				break;
-			case 4:
+			case iBtmBlockBigMama:
 				BtmBlockBigMama.fromBinary((global::BtmBlockBigMama)_actor, _actorBytes);
 				break;
-			case 5:
+			case iBtmBlockCanon:
 				BtmBlockCanon.fromBinary((global::BtmBlockCanon)_actor, _actorBytes);
 				break;
-			case 6:
+			case iBtmBlockCollector:
 				BtmBlockCollector.fromBinary((global::BtmBlockCollector)_actor, _actorBytes);
 				break;
-			case 7:
+			case iBtmBlockDoorBase:
 				BtmBlockDoorBase.fromBinary((global::BtmBlockDoorBase)_actor, _actorBytes);
 				break;
-			case 8:
+			case iBtmBlockDoorItem:
 				BtmBlockDoorItem.fromBinary((global::BtmBlockDoorItem)_actor, _actorBytes);
 				break;
-			case 9:
+			case iBtmBlockFan:
 				BtmBlockFan.fromBinary((global::BtmBlockFan)_actor, _actorBytes);
 				break;
-			case 10:
+			case iBtmBlockGhostSwitch:
 				BtmBlockGhostSwitch.fromBinary((global::BtmBlockGhostSwitch)_actor, _actorBytes);
 				break;
-			case 11:
+			case iBtmBlockKey:
 				BtmBlockKey.fromBinary((global::BtmBlockKey)_actor, _actorBytes);
 				break;
-			case 12:
+			case iBtmBlockLaserBase:
 				BtmBlockLaserBase.fromBinary((global::BtmBlockLaserBase)_actor, _actorBytes);
 				break;
-			case 13:
+			case iBtmBlockLaserMirror:
 				BtmBlockLaserMirror.fromBinary((global::BtmBlockLaserMirror)_actor, _actorBytes);
 				break;
-			case 14:
+			case iBtmBlockMagnet:
 				BtmBlockMagnet.fromBinary((global::BtmBlockMagnet)_actor, _actorBytes);
 				break;
-			case 15:
+			case iBtmBlockManualBreak:
 				BtmBlockManualBreak.fromBinary((global::BtmBlockManualBreak)_actor, _actorBytes);
 				break;
-			case 16:
+			case iBtmBlockManualSwitch:
 				BtmBlockManualSwitch.fromBinary((global::BtmBlockManualSwitch)_actor, _actorBytes);
 				break;
-			case 17:
+			case iBtmBlockMemory:
 				BtmBlockMemory.fromBinary((global::BtmBlockMemory)_actor, _actorBytes);
 				break;
-			case 18:
+			case iBtmBlockPaint:
 				BtmBlockPaint.fromBinary((global::BtmBlockPaint)_actor, _actorBytes);
 				break;
-			case 19:
+			case iBtmBlockPipe:
 				BtmBlockPipe.fromBinary((global::BtmBlockPipe)_actor, _actorBytes);
 				break;
-			case 20:
+			case iBtmBlockPipeEntrance:
 				BtmBlockPipeEntrance.fromBinary((global::BtmBlockPipeEntrance)_actor, _actorBytes);
 				break;
-			case 21:
+			case iBtmBlockProximitySwitch:
 				BtmBlockProximitySwitch.fromBinary((global::BtmBlockProximitySwitch)_actor, _actorBytes);
 				break;
-			case 22:
+			case iBtmBlockReceiver:
 				BtmBlockReceiver.fromBinary((global::BtmBlockReceiver)_actor, _actorBytes);
 				break;
-			case 23:
+			case iBtmBlockSlime:
 				BtmBlockSlime.fromBinary((global::BtmBlockSlime)_actor, _actorBytes);
 				break;
-			case 24:
+			case iBtmBlockSlimeRecycler:
 				BtmBlockSlimeRecycler.fromBinary((global::BtmBlockSlimeRecycler)_actor, _actorBytes);
 				break;
-			case 25:
+			case iBtmBlockSwitch:
 				BtmBlockSwitch.fromBinary((global::BtmBlockSwitch)_actor, _actorBytes);
 				break;
-			case 26:
+			case iBtmBlockVoid:
 				BtmBlockVoid.fromBinary((global::BtmBlockVoid)_actor, _actorBytes);
 				break;
-			case 27:
+			case iBtmBlockBattery:
 				BtmBlockBattery.fromBinary((global::BtmBlockBattery)_actor, _actorBytes);
 				break;
-			case 28:
+			case iBtmBlockElectric:
 				BtmBlockElectric.fromBinary((global::BtmBlockElectric)_actor, _actorBytes);
 				break;
-			case 29:
+			case iBtmBlockElectricAntenna:
 				BtmBlockElectricAntenna.fromBinary((global::BtmBlockElectricAntenna)_actor, _actorBytes);
 				break;
-			case 30:
+			case iBtmBlockElectricLink:
 				BtmBlockElectricLink.fromBinary((global::BtmBlockElectricLink)_actor, _actorBytes);
 				break;
-			case 31:
+			case iBtmBlockInventoryCleaner:
 				BtmBlockInventoryCleaner.fromBinary((global::BtmBlockInventoryCleaner)_actor, _actorBytes);
 				break;
-			case 32:
+			case iBlockSwitchObserver:
 				BlockSwitchObserver.fromBinary((global::BlockSwitchObserver)_actor, _actorBytes);
 				break;
-			case 33:
+			case iOrientedBlockWithSwitchElectricBase:
 				OrientedBlockWithSwitchElectricBase.fromBinary((global::OrientedBlockWithSwitchElectricBase)_actor, _actorBytes);
 				break;
-			case 34:
+			case iCharacter:
 				Character.fromBinary((global::Character)_actor, _actorBytes);
 				break;
-			case 35:
+			case iPsychobot:
 				Psychobot.fromBinary((global::Psychobot)_actor, _actorBytes);
 				break;
-			case 36:
+			case iSlime:
 				Slime.fromBinary((global::Slime)_actor, _actorBytes);
 				break;
-			case 37:
+			case iRejectArrow:
 				RejectArrow.fromBinary((global::RejectArrow)_actor, _actorBytes);
 				break;
-			case 38:
+			case iForegroundDecoratorSpawner:
 				ForegroundDecoratorSpawner.fromBinary((global::ForegroundDecoratorSpawner)_actor, _actorBytes);
 				break;
-			case 39:
+			case iScreenBackgroundSpawner:
 				ScreenBackgroundSpawner.fromBinary((global::ScreenBackgroundSpawner)_actor, _actorBytes);
 				break;
-			case 40:
+			case iActorBaseRegister:
 				ActorBaseRegister.fromBinary((global::ActorBaseRegister)_actor, _actorBytes);
 				break;
-			case 41:
+			case iBtmBlockTrigger:
 				BtmBlockTrigger.fromBinary((global::BtmBlockTrigger)_actor, _actorBytes);
 				break;
-			case 42:
+			case iInvisibleBlockBase:
 				InvisibleBlockBase.fromBinary((global::InvisibleBlockBase)_actor, _actorBytes);
 				break;
-			case 43:
+			case iPlayerSpawn:
 				PlayerSpawn.fromBinary((global::PlayerSpawn)_actor, _actorBytes);
 				break;
-			case 44:
+			case iPortal:
 				Portal.fromBinary((global::Portal)_actor, _actorBytes);
 				break;
-			case 45:
+			case iPortalExit:
 				PortalExit.fromBinary((global::PortalExit)_actor, _actorBytes);
 				break;
 			default:
@@ -481,97 +481,97 @@ namespace Factory.Data
 		{
 			switch (_actorType)
 			{
-			case 0:
+			case iBtmMoveTile:
 				return BtmMoveTile.toBinary((global::BtmMoveTile)_actor);
-			case 1:
+			case iBtmBlockBase:
 				return BtmBlockBase.toBinary((global::BtmBlockBase)_actor);
-			case 2:
+			case iBtmBlockSplit:
 				return BtmBlockSplit.toBinary((global::BtmBlockSplit)_actor);
-			case 3:
+			case iBtmBlockSubActor:
 				return BtmBlockSubActor.toBinary((global::BtmBlockSubActor)_actor);
-			case 4:
+			case iBtmBlockBigMama:
 				return BtmBlockBigMama.toBinary((global::BtmBlockBigMama)_actor);
-			case 5:
+			case iBtmBlockCanon:
 				return BtmBlockCanon.toBinary((global::BtmBlockCanon)_actor);
-			case 6:
+			case iBtmBlockCollector:
 				return BtmBlockCollector.toBinary((global::BtmBlockCollector)_actor);
-			case 7:
+			case iBtmBlockDoorBase:
 				return BtmBlockDoorBase.toBinary((global::BtmBlockDoorBase)_actor);
-			case 8:
+			case iBtmBlockDoorItem:
 				return BtmBlockDoorItem.toBinary((global::BtmBlockDoorItem)_actor);
-			case 9:
+			case iBtmBlockFan:
 				return BtmBlockFan.toBinary((global::BtmBlockFan)_actor);
-			case 10:
+			case iBtmBlockGhostSwitch:
 				return BtmBlockGhostSwitch.toBinary((global::BtmBlockGhostSwitch)_actor);
-			case 11:
+			case iBtmBlockKey:
 				return BtmBlockKey.toBinary((global::BtmBlockKey)_actor);
-			case 12:
+			case iBtmBlockLaserBase:
 				return BtmBlockLaserBase.toBinary((global::BtmBlockLaserBase)_actor);
-			case 13:
+			case iBtmBlockLaserMirror:
 				return BtmBlockLaserMirror.toBinary((global::BtmBlockLaserMirror)_actor);
-			case 14:
+			case iBtmBlockMagnet:
 				return BtmBlockMagnet.toBinary((global::BtmBlockMagnet)_actor);
-			case 15:
+			case iBtmBlockManualBreak:
 				return BtmBlockManualBreak.toBinary((global::BtmBlockManualBreak)_actor);
-			case 16:
+			case iBtmBlockManualSwitch:
 				return BtmBlockManualSwitch.toBinary((global::BtmBlockManualSwitch)_actor);
-			case 17:
+			case iBtmBlockMemory:
 				return BtmBlockMemory.toBinary((global::BtmBlockMemory)_actor);
-			case 18:
+			case iBtmBlockPaint:
 				return BtmBlockPaint.toBinary((global::BtmBlockPaint)_actor);
-			case 19:
+			case iBtmBlockPipe:
 				return BtmBlockPipe.toBinary((global::BtmBlockPipe)_actor);
-			case 20:
+			case iBtmBlockPipeEntrance:
 				return BtmBlockPipeEntrance.toBinary((global::BtmBlockPipeEntrance)_actor);
-			case 21:
+			case iBtmBlockProximitySwitch:
 				return BtmBlockProximitySwitch.toBinary((global::BtmBlockProximitySwitch)_actor);
-			case 22:
+			case iBtmBlockReceiver:
 				return BtmBlockReceiver.toBinary((global::BtmBlockReceiver)_actor);
-			case 23:
+			case iBtmBlockSlime:
 				return BtmBlockSlime.toBinary((global::BtmBlockSlime)_actor);
-			case 24:
+			case iBtmBlockSlimeRecycler:
 				return BtmBlockSlimeRecycler.toBinary((global::BtmBlockSlimeRecycler)_actor);
-			case 25:
+			case iBtmBlockSwitch:
 				return BtmBlockSwitch.toBinary((global::BtmBlockSwitch)_actor);
-			case 26:
+			case iBtmBlockVoid:
 				return BtmBlockVoid.toBinary((global::BtmBlockVoid)_actor);
-			case 27:
+			case iBtmBlockBattery:
 				return BtmBlockBattery.toBinary((global::BtmBlockBattery)_actor);
-			case 28:
+			case iBtmBlockElectric:
 				return BtmBlockElectric.toBinary((global::BtmBlockElectric)_actor);
-			case 29:
+			case iBtmBlockElectricAntenna:
 				return BtmBlockElectricAntenna.toBinary((global::BtmBlockElectricAntenna)_actor);
-			case 30:
+			case iBtmBlockElectricLink:
 				return BtmBlockElectricLink.toBinary((global::BtmBlockElectricLink)_actor);
-			case 31:
+			case iBtmBlockInventoryCleaner:
 				return BtmBlockInventoryCleaner.toBinary((global::BtmBlockInventoryCleaner)_actor);
-			case 32:
+			case iBlockSwitchObserver:
 				return BlockSwitchObserver.toBinary((global::BlockSwitchObserver)_actor);
-			case 33:
+			case iOrientedBlockWithSwitchElectricBase:
 				return OrientedBlockWithSwitchElectricBase.toBinary((global::OrientedBlockWithSwitchElectricBase)_actor);
-			case 34:
+			case iCharacter:
 				return Character.toBinary((global::Character)_actor);
-			case 35:
+			case iPsychobot:
 				return Psychobot.toBinary((global::Psychobot)_actor);
-			case 36:
+			case iSlime:
 				return Slime.toBinary((global::Slime)_actor);
-			case 37:
+			case iRejectArrow:
 				return RejectArrow.toBinary((global::RejectArrow)_actor);
-			case 38:
+			case iForegroundDecoratorSpawner:
 				return ForegroundDecoratorSpawner.toBinary((global::ForegroundDecoratorSpawner)_actor);
-			case 39:
+			case iScreenBackgroundSpawner:
 				return ScreenBackgroundSpawner.toBinary((global::ScreenBackgroundSpawner)_actor);
-			case 40:
+			case iActorBaseRegister:
 				return ActorBaseRegister.toBinary((global::ActorBaseRegister)_actor);
-			case 41:
+			case iBtmBlockTrigger:
 				return BtmBlockTrigger.toBinary((global::BtmBlockTrigger)_actor);
-			case 42:
+			case iInvisibleBlockBase:
 				return InvisibleBlockBase.toBinary((global::InvisibleBlockBase)_actor);
-			case 43:
+			case iPlayerSpawn:
 				return PlayerSpawn.toBinary((global::PlayerSpawn)_actor);
-			case 44:
+			case iPortal:
 				return Portal.toBinary((global::Portal)_actor);
-			case 45:
+			case iPortalExit:
 				return PortalExit.toBinary((global::PortalExit)_actor);
 			default:
 				throw new Exception("unknown type " + _actorType);
