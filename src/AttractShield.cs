@@ -79,9 +79,9 @@ public class AttractShield : MonoBehaviour
 	private const float gCollector = (86f / 255f);
 	private const float bCollector = (84f / 255f);
 
-	private const int PsychobotID = 16;
-	private const int CanonID = 34;
-	private const int CollectorID = 49;
+	private const int PsychobotID = BtmBlockPalette.PsychobotID;
+	private const int CanonID = BtmBlockPalette.CanonID;
+	private const int CollectorID = BtmBlockPalette.BlockCollectorID;
 
 	public Transform ShieldTransform;
 	public tk2dSprite Shield;

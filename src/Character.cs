@@ -118,7 +118,7 @@ public class Character : ActorBase
         {
             return;
         }
-        m_animatedModelInstance = UnityEngine.Object.Instantiate(AnimatedModelPrefab) as GameObject;
+        m_animatedModelInstance = UnityEngine.Object.Instantiate(AnimatedModelPrefab);
         m_animatedModelInstance.transform.parent = VisualBase;
         m_animatedModelInstance.transform.localPosition = Vector3.zero;
         _onAnimatedModelInstanciated();

@@ -292,7 +292,7 @@ public class CircleTrail
         CircleTrailItem item;
         if (m_itemPrefab != null)
         {
-            item = Object.Instantiate(m_itemPrefab) as CircleTrailItem;
+            item = Object.Instantiate(m_itemPrefab);
         }
         else
         {

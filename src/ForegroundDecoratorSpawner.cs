@@ -74,7 +74,7 @@ public class ForegroundDecoratorSpawner : ActorBase
 		// Wraps the ID into range, e.g. ID 7 with 3 items picks item 1 and ID -1 picks item 2.
 		m_itemID = (m_itemID % Items.Length + Items.Length) % Items.Length;
 
-		m_item = Instantiate( Items[m_itemID] ) as DecorationItem;
+		m_item = Instantiate( Items[m_itemID] );
 		m_item.transform.parent = transform;
 		// The offset is only applied when placed in a level.
 		m_item.transform.localPosition = m_level != null ? ItemOffset : Vector3.zero;

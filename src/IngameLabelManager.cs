@@ -84,7 +84,7 @@ public class IngameLabelManager : BaseMonoBehaviour
 		}
 		else
 		{
-			l = GameObject.Instantiate(PrefabLabel) as UILabel;
+			l = GameObject.Instantiate(PrefabLabel);
 			l.transform.parent = gameObject.transform;
 		}
 		l.gameObject.SetActive(true);

@@ -53,7 +53,7 @@ public class ParticleManager : BaseMonoBehaviour
 	/// </summary>
 	public ParticleInstance spawn(GameObject _prefab, Vector3 _position, bool _oneshot)
 	{
-		GameObject instanceObject = (GameObject)Instantiate(_prefab);
+		GameObject instanceObject = Instantiate(_prefab);
 		instanceObject.transform.parent = transform;
 		instanceObject.transform.position = _position;
 

@@ -199,7 +199,7 @@ public class Psychobot : Character
 
         if (m_shield == null && ShieldPrefab != null)
         {
-            m_shield = UnityEngine.Object.Instantiate(ShieldPrefab) as PsychobotShield;
+            m_shield = UnityEngine.Object.Instantiate(ShieldPrefab);
             m_shield.transform.parent = transform;
             m_shield.transform.localPosition = Vector3.zero;
             m_shield.Init(this);

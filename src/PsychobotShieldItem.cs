@@ -81,34 +81,34 @@ public class PsychobotShieldItem : BaseMonoBehaviour
 
 	private void detectHide()
 	{
-		bool flag = false;
+		bool shouldHide = false;
 		if (this.block == null)
 		{
-			flag = true;
+			shouldHide = true;
 		}
 		else
 		{
-			// Ids 0 and 1 compare y, 2 and 3 compare x; any other id leaves the item shown while a
-			// block is set.
+			// North and South compare y, West and East compare x; any other id leaves the item shown
+			// while a block is set.
 			switch (this.dirId)
 			{
-			case 0:
-			case 1:
-				flag = this.itemShouldHide(this.block.y, this.shield.Owner.y, false);
+			case (int)ActorBase.eDir.North:
+			case (int)ActorBase.eDir.South:
+				shouldHide = this.itemShouldHide(this.block.y, this.shield.Owner.y, false);
 				break;
-			case 2:
-			case 3:
-				flag = this.itemShouldHide(this.block.x, this.shield.Owner.x, true);
+			case (int)ActorBase.eDir.West:
+			case (int)ActorBase.eDir.East:
+				shouldHide = this.itemShouldHide(this.block.x, this.shield.Owner.x, true);
 				break;
 			}
 		}
-		if (flag)
+		if (shouldHide)
 		{
 			this.hide(false);
 		}
 	}
 
-	private bool itemShouldHide(float a, float b, bool horizontal)
+	private bool itemShouldHide(float _blockCoord, float _ownerCoord, bool _horizontal)
 	{
 		if (this.block == null)
 		{
@@ -120,9 +120,9 @@ public class PsychobotShieldItem : BaseMonoBehaviour
 		}
 		// Squared distances avoid a square root. With a start gap of 2, sqrDeltaPos is 4; a gap of
 		// 2.5 gives 6.25 and the item hides.
-		float num = a - b;
-		num *= num;
-		return num > this.sqrDeltaPos || !this.block.m_collider.AlignedTo(this.shield.Owner.m_collider, horizontal, 0f);
+		float delta = _blockCoord - _ownerCoord;
+		delta *= delta;
+		return delta > this.sqrDeltaPos || !this.block.m_collider.AlignedTo(this.shield.Owner.m_collider, _horizontal, 0f);
 	}
 
 	public void impulseBlock(BtmBlockBase _block, bool _bAutoEnd)
@@ -140,18 +140,18 @@ public class PsychobotShieldItem : BaseMonoBehaviour
 	{
 		switch (this.dirId)
 		{
-		case 0:
-		case 1:
+		case (int)ActorBase.eDir.North:
+		case (int)ActorBase.eDir.South:
 		{
-			float num = this.block.y - this.shield.Owner.y;
-			this.sqrDeltaPos = num * num;
+			float delta = this.block.y - this.shield.Owner.y;
+			this.sqrDeltaPos = delta * delta;
 			break;
 		}
-		case 2:
-		case 3:
+		case (int)ActorBase.eDir.West:
+		case (int)ActorBase.eDir.East:
 		{
-			float num2 = this.block.x - this.shield.Owner.x;
-			this.sqrDeltaPos = num2 * num2;
+			float delta = this.block.x - this.shield.Owner.x;
+			this.sqrDeltaPos = delta * delta;
 			break;
 		}
 		}

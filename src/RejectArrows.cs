@@ -14,7 +14,7 @@ public class RejectArrows : MonoBehaviour
 	public RejectArrow RejectW;
 
 	protected ActorBase m_actorSurrounded;
-	protected RejectArrow[] m_arrows = new RejectArrow[4];
+	protected RejectArrow[] m_arrows = new RejectArrow[(int)ActorBase.eDir.Count];
 
 	[SerializeField, HideInInspector]
 	private Color baseArrowColor = Color.white;
@@ -56,14 +56,14 @@ public class RejectArrows : MonoBehaviour
 
 	void Awake() {
 		//order
-		m_arrows[0] = RejectN;
-		m_arrows[1] = RejectS;
-		m_arrows[3] = RejectE;
-		m_arrows[2] = RejectW;
+		m_arrows[(int)ActorBase.eDir.North] = RejectN;
+		m_arrows[(int)ActorBase.eDir.South] = RejectS;
+		m_arrows[(int)ActorBase.eDir.East] = RejectE;
+		m_arrows[(int)ActorBase.eDir.West] = RejectW;
 
 		// Each arrow is told its slot index as its direction, so this loop must run after the
 		// slots are filled.
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			m_arrows[iI].Init();
 			m_arrows[iI].Dir(iI);
 			m_arrows[iI].ShowTrail(false);
@@ -77,19 +77,19 @@ public class RejectArrows : MonoBehaviour
 	}
 
 	void applyBaseArrowColor() {
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			m_arrows[iI].SetBaseColor(BaseArrowColor);
 		}
 	}
 
 	void applyTrailArrowColor() {
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			m_arrows[iI].SetTrailColor(TrailArrowColor);
 		}
 	}
 
 	void applyTrailUvScale() {
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			m_arrows[iI].TrailUvScale = TrailArrowUvScale;
 		}
 	}
@@ -101,7 +101,7 @@ public class RejectArrows : MonoBehaviour
 	public void ShowBaseArrows(ActorBase _around, int _dirMask, float _scale, bool _fadeIn = false, bool _flip = false) {
 		m_actorSurrounded = _around;
 
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			RejectArrow arrow = m_arrows[iI];
 
 			int iXOffset = ActorBase.Neighbour[iI, 0];
@@ -144,7 +144,7 @@ public class RejectArrows : MonoBehaviour
 	}
 
 	void setAlpha(float _alpha) {
-		for (int i = 0; i < 4; ++i) {
+		for (int i = 0; i < (int)ActorBase.eDir.Count; ++i) {
 			m_arrows[i].alpha = _alpha;
 		}
 	}
@@ -158,7 +158,7 @@ public class RejectArrows : MonoBehaviour
 	}
 
 	public void ActivateBaseArrows(int _dirMask) {
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			if ((_dirMask & (1 << iI)) > 0) {
 				m_arrows[iI].SetBasisActive(true);
 			} else {
@@ -176,7 +176,7 @@ public class RejectArrows : MonoBehaviour
 	}
 
 	public bool IsAnyTrailVisible() {
-		for (int dir = 0; dir < 4; ++dir) {
+		for (int dir = 0; dir < (int)ActorBase.eDir.Count; ++dir) {
 			if (IsTrailVisible(dir)) {
 				return true;
 			}
@@ -234,7 +234,7 @@ public class RejectArrows : MonoBehaviour
 	}
 
 	public void ShowTrails(int _dirMask, bool _flip = false) {
-		for (int iI = 0; iI < 4; ++iI) {
+		for (int iI = 0; iI < (int)ActorBase.eDir.Count; ++iI) {
 			if ((_dirMask & (1 << iI)) > 0) {
 				m_arrows[iI].ShowTrail(true, _flip);
 			} else {

@@ -18,24 +18,24 @@ public class RejectCanonShield : MonoBehaviour
 	public void Show(ActorBase _actor, eDirection _direction)
 	{
 		this.followingActor = _actor;
-		Vector3 zero = Vector3.zero;
+		Vector3 euler = Vector3.zero;
 		switch (_direction)
 		{
 		case eDirection.North:
-			zero.z = 90f;
+			euler.z = 90f;
 			break;
 		case eDirection.South:
-			zero.z = -90f;
+			euler.z = -90f;
 			break;
 		case eDirection.East:
-			zero.z = 0f;
+			euler.z = 0f;
 			break;
 		case eDirection.West:
-			zero.z = 180f;
+			euler.z = 180f;
 			break;
 		}
 		this.TransformLink.parent = _actor.transform;
-		this.TransformLink.localEulerAngles = zero;
+		this.TransformLink.localEulerAngles = euler;
 		this.TransformLink.localPosition = RejectCanonShield.LocalPos;
 		this.ShieldSprite.Visible = true;
 		base.gameObject.SetActive(true);
@@ -50,14 +50,13 @@ public class RejectCanonShield : MonoBehaviour
 		// calls never stack tweens.
 		if (this.m_scaleTween == null)
 		{
-			GameObject gameObject = this.ShieldSprite.gameObject;
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("easetype", iTween.EaseType.easeInOutElastic);
-			hashtable.Add("looptype", iTween.LoopType.pingPong);
-			hashtable.Add("speed", 1f);
-			hashtable.Add("x", 1.2f);
-			hashtable.Add("y", 1.2f);
-			iTween.ScaleTo(gameObject, hashtable);
+			Hashtable tweenArgs = new Hashtable();
+			tweenArgs.Add("easetype", iTween.EaseType.easeInOutElastic);
+			tweenArgs.Add("looptype", iTween.LoopType.pingPong);
+			tweenArgs.Add("speed", 1f);
+			tweenArgs.Add("x", 1.2f);
+			tweenArgs.Add("y", 1.2f);
+			iTween.ScaleTo(this.ShieldSprite.gameObject, tweenArgs);
 			this.m_scaleTween = iTween.LastTweenLaunched;
 		}
 		this.m_scaleTween.enabled = true;

@@ -23,8 +23,8 @@ public class RejectCanonShieldManager
         main = _main;
         // Palette slots 8 and 9 must hold objects carrying these components, or the prefabs end up
         // null.
-        Prefab = _main.GameplayTable.m_decorationPalette.GetItem(8).GetComponent<RejectCanonShield>();
-        AttractPrefab = _main.GameplayTable.m_decorationPalette.GetItem(9).GetComponent<AttractShield>();
+        Prefab = _main.GameplayTable.m_decorationPalette.GetItem(eDecorationSlot.RejectCanonShield).GetComponent<RejectCanonShield>();
+        AttractPrefab = _main.GameplayTable.m_decorationPalette.GetItem(eDecorationSlot.AttractShield).GetComponent<AttractShield>();
     }
 
     public void StartCanonShield(ActorBase _actorToFollow, eDirection _direction)
@@ -36,7 +36,7 @@ public class RejectCanonShieldManager
         }
         else
         {
-            instance = (RejectCanonShield)GameObject.Instantiate(Prefab);
+            instance = GameObject.Instantiate(Prefab);
         }
 
         // A second canon shield on the same actor is allowed; StopShield releases only the first
@@ -85,7 +85,7 @@ public class RejectCanonShieldManager
         }
         else
         {
-            instance = (AttractShield)GameObject.Instantiate(AttractPrefab);
+            instance = GameObject.Instantiate(AttractPrefab);
         }
 
         activeAttractShieldsPool.Add(_actorToFollow, instance);
@@ -136,23 +136,23 @@ public class RejectCanonShieldManager
             {
                 // Shields are copied out first because the done callback removes entries from the
                 // dictionary, which would break a live foreach.
-                List<AttractShield> tmpData = new List<AttractShield>(itemCount);
+                List<AttractShield> shieldsToStop = new List<AttractShield>(itemCount);
                 foreach (var pair in activeAttractShieldsPool)
                 {
                     // Unity's bool test on an object skips shields whose GameObject was destroyed.
                     if (pair.Value)
                     {
-                        tmpData.Add(pair.Value);
+                        shieldsToStop.Add(pair.Value);
                     }
                 }
 
-                for (int i = 0; i < tmpData.Count; ++i)
+                for (int i = 0; i < shieldsToStop.Count; ++i)
                 {
-                    AttractShield shield = tmpData[i];
+                    AttractShield shield = shieldsToStop[i];
                     shield.Stop(_onAttractShieldDone, true);
                 }
 
-                tmpData.Clear();
+                shieldsToStop.Clear();
             }
         }
     }

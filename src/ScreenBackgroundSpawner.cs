@@ -95,7 +95,7 @@ public class ScreenBackgroundSpawner : ActorBase
 
         ScreenBackground backgroundToCopy = m_level.Main.GameplayTable.m_defaultBackgroundPalette.GetBackground(m_level.GroundSkin, m_level.SubSkinID, m_IDBackground);
 
-        m_background = UnityEngine.Object.Instantiate(backgroundToCopy) as ScreenBackground;
+        m_background = UnityEngine.Object.Instantiate(backgroundToCopy);
         // Set before init, so that the AmbiantColor lookups can already reach the palette.
         m_background.Spawner = this;
         m_background.transform.parent = gameObject.transform;

@@ -14,7 +14,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
     /// <summary>
     /// Factory actor ID used to build the paired slime block that this slime can turn into.
     /// </summary>
-    private const int SlimeBlockID = 3;
+    private const int SlimeBlockID = (int)BtmBlockPalette.PaletteSlot.SlimeBlock;
 
     private float offset = 0.0f;
     private float targetOffset = 0.0f;
@@ -58,7 +58,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
     protected eElement m_element = eElement.Neutral;
 
     #region IBlockMoveHandler Impl
-    private static int DoorItem = 13;
+    private static int DoorItem = BtmBlockPalette.DoorItemID;
     void IBlockMoveHandler.UpdateHandleBlockMoveArea() { }
     bool IBlockMoveHandler.CanTriggerMaterialChange(BtmBlockBase _block)
     {
@@ -75,14 +75,12 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
         _diry = 0;
         if (Visible)
         {
-            // The block's column difference lands in dtLI and its line difference in dtCO; both
-            // are only squared, so the swap does not change the test. Squares below 2 mean the
-            // block is in the same or an adjacent cell on each axis.
-            int dtLI = _block.GlobalCoID - GlobalCoID;
-            int dtCO = _block.GlobalLiID - GlobalLiID;
+            // Squares below 2 mean the block is in the same or an adjacent cell on each axis.
+            int dtCO = _block.GlobalCoID - GlobalCoID;
+            int dtLI = _block.GlobalLiID - GlobalLiID;
             // The 0.90 overlap ratios let a block that merely touches a neighbouring cell pass by;
             // only a block that has mostly entered the slime's cell crushes it.
-            if ((dtLI * dtLI) < 2 && (dtCO * dtCO) < 2 && _block.Overlap(this, 0.90f, 0.90f))
+            if ((dtCO * dtCO) < 2 && (dtLI * dtLI) < 2 && _block.Overlap(this, 0.90f, 0.90f))
             {
                 _crushByActor(_block, _moveInfo, true);
             }
@@ -269,9 +267,9 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
         {
             return;
         }
-        // The cast to UnityEngine.Object uses Unity's equality, which also treats a destroyed
-        // block as null; the plain check that follows compares the reference itself.
-        if ((UnityEngine.Object)m_associatedSlimeBlock != (UnityEngine.Object)null)
+        // Unity's equality treats a destroyed block as null, so one destroyed by Unity is made
+        // again. The check that follows is the same test.
+        if (m_associatedSlimeBlock != null)
         {
             return;
         }
@@ -871,7 +869,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
         }
     }
 
-    int curshByActorFrame = 0;
+    int crushByActorFrame = 0;
 
     /// <summary>
     /// At most one crush can happen per frame. The slime's own carrier never crushes it.
@@ -881,9 +879,9 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
         if (!crushCompatibleState())
             return;
 
-        if (curshByActorFrame == Time.frameCount)
+        if (crushByActorFrame == Time.frameCount)
             return;
-        curshByActorFrame = Time.frameCount;
+        crushByActorFrame = Time.frameCount;
 
         if (Visible && isAlive)
         {
@@ -910,9 +908,9 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
                     // With no move direction, the crush side is guessed from relative position.
                     // Equal distances count as vertical.
                     if (Math.Abs(dx) > Math.Abs(dy))
-                        dirId = (dx > 0.0f) ? 3 : 2;
+                        dirId = (dx > 0.0f) ? (int)eDir.East : (int)eDir.West;
                     else
-                        dirId = (dy > 0.0f) ? 0 : 1;
+                        dirId = (dy > 0.0f) ? (int)eDir.North : (int)eDir.South;
                 }
             }
             if (_bMakeSplash)
@@ -1082,7 +1080,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
     /// <summary>
     /// Decides which actors can crush the slime: always-static actors never can, and neither can
     /// the carrier. Falling or unstanding blocks always can, and so can any block while the slime
-    /// is carried. Moving blocks can unless their ID is 34, and the door item always can.
+    /// is carried. Moving blocks can unless they are a canon, and the door item always can.
     /// </summary>
     private bool _allowOverlapFilter(ActorBase _other)
     {
@@ -1105,7 +1103,7 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
             {
                 return true;
             }
-            if (block.ID != 34 && block.IsMoving())
+            if (block.ID != BtmBlockPalette.CanonID && block.IsMoving())
             {
                 return true;
             }
@@ -1423,9 +1421,9 @@ public class Slime : Character, IBlockMoveHandler, IArchivable
     #endregion
     private int m_walkingDirDeffered = 0;
 
-    public void DetachTransportingBlock(BtmBlockBase btmBlockBase)
+    public void DetachTransportingBlock(BtmBlockBase _block)
     {
-        if (m_transportingBlock == btmBlockBase)
+        if (m_transportingBlock == _block)
         {
             _detachTransportingBlock();
         }

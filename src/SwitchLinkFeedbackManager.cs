@@ -10,7 +10,7 @@ public class SwitchLinkFeedbackManager
     /// <summary>
     /// Actor ID of the ghost switch type, checked against bs.ID.
     /// </summary>
-    private const int GhostSwitchID = 48;
+    private const int GhostSwitchID = BtmBlockPalette.GhostSwitchID;
 
     private BtmLevel level;
 
@@ -62,7 +62,7 @@ public class SwitchLinkFeedbackManager
 
                 // On one screen the flight lasts the block blink time; across screens it grows
                 // with distance.
-                float fromToSpeed = BtmGameplayTable.Current.SwitchActivatedBlockBlinkTime;
+                float flightTime = BtmGameplayTable.Current.SwitchActivatedBlockBlinkTime;
 
                 Vector3 from = _to.GetLinkAnchor();
                 Vector3 to = bs.GetLinkAnchor();
@@ -79,12 +79,12 @@ public class SwitchLinkFeedbackManager
                     float speed = BtmGameplayTable.Current.SwitchLinkFeedbackSpeedBetweenScreen;
                     // Example: distance 20 with speed 0.05 gives a 1 s flight, so far links take
                     // longer.
-                    fromToSpeed = distance * speed;
+                    flightTime = distance * speed;
                 }
 
                 // Arguments are swapped on purpose: the particle leaves the switch and ends at the
                 // observer, on the observer's screen.
-                item.Init(to, from, fromToSpeed, bs.SwitchID, true ,toScreen);              
+                item.Init(to, from, flightTime, bs.SwitchID, true ,toScreen);              
                 items.Add(item);
 
                 if (bs.ID == GhostSwitchID)

@@ -42,7 +42,7 @@ public class ZenritroWindArea
         // Created only by the first area whose owner has a prefab.
         if (BeamImpactEndInstance == null && m_owner.BeamImpactEndPrefab != null)
         {
-            BeamImpactEndInstance = GameObject.Instantiate(m_owner.BeamImpactEndPrefab) as BeamImpact;
+            BeamImpactEndInstance = GameObject.Instantiate(m_owner.BeamImpactEndPrefab);
             BeamImpactEndInstance.gameObject.SetActive(false);
             BeamImpactEndInstance.TweakSpeed(10.0f, 1.05f, 1.25f, false);
         }
@@ -64,8 +64,8 @@ public class ZenritroWindArea
         Stop ();
     }
 
-    static int PsychobotID = 16;
-    static int SlimeID = 17;
+    static int PsychobotID = BtmBlockPalette.PsychobotID;
+    static int SlimeID = BtmBlockPalette.SlimeID;
 
     public bool Visible 
 	{
@@ -220,7 +220,7 @@ public class ZenritroWindArea
             }
             return true;
         }
-        else if (_actor.ID == 30)
+        else if (_actor.ID == BtmBlockPalette.PortalID)
         {
             return true;
         }
@@ -316,7 +316,7 @@ public class ZenritroWindArea
             _actor.OnElementContact(m_owner, eElement.Air, m_owner.DeviceDirX, m_owner.DeviceDirY);
             return true;
         }
-        else if (_actor.ID == 30)
+        else if (_actor.ID == BtmBlockPalette.PortalID)
         {
             return true;
         }

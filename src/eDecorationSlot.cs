@@ -1,7 +1,7 @@
 /// <summary>
 /// Slots of the decoration palette (BtmBlockDecorationPalette, sized by the number of names here).
-/// RejectCanonShieldManager reads the two shields by number (8 and 9), so the slots before them
-/// are kept, free, to give them those numbers.
+/// The stored palette holds the two shields at 8 and 9 (read by RejectCanonShieldManager), so the
+/// slots before them are kept, free, to give them those numbers.
 /// </summary>
 public enum eDecorationSlot
 {
