@@ -74,12 +74,12 @@ public class BezierPipe : MonoBehaviour
         int quadsCount = segmentCount * beziers.Length;
         // Each quad adds two vertices after the first pair. Example: 2 curves with 10 segments
         // give 20 quads and 42 vertices.
-        int vertice1Count = (quadsCount + 1) * 2;
-        int vertice2Count = segmentCount * 2;
-        int vertice3Count = segmentCount * 6;
+        int vertexCount = (quadsCount + 1) * 2;
+        int verticesPerCurve = segmentCount * 2;
+        int indicesPerCurve = segmentCount * 6;
 
-        vertices = new Vector3[ vertice1Count ];
-        uvs = new Vector2[ vertice1Count ];
+        vertices = new Vector3[ vertexCount ];
+        uvs = new Vector2[ vertexCount ];
         triangles = new int[quadsCount * 6];
 
         Bezier4 firstBezier = beziers[0];
@@ -117,23 +117,23 @@ public class BezierPipe : MonoBehaviour
 
                 // Each segment writes the next pair at +2/+3 and joins it to the previous pair at
                 // +0/+1.
-                int vindex1 = i * vertice2Count + j*2;
+                int vertexIndex = i * verticesPerCurve + j*2;
 
-                vertices[vindex1+2] = point - tangent * halfwidth;
-                vertices[vindex1+3] = point + tangent * halfwidth;
+                vertices[vertexIndex+2] = point - tangent * halfwidth;
+                vertices[vertexIndex+3] = point + tangent * halfwidth;
 
-                uvs[vindex1+2] = new Vector2( globalDist * uvfac, 0 );
-                uvs[vindex1+3] = new Vector2( globalDist * uvfac, 1 );
+                uvs[vertexIndex+2] = new Vector2( globalDist * uvfac, 0 );
+                uvs[vertexIndex+3] = new Vector2( globalDist * uvfac, 1 );
 
-                int vindex2 = i * vertice3Count + j*6;
+                int triangleIndex = i * indicesPerCurve + j*6;
 
-                triangles[vindex2+0] = vindex1+0;
-                triangles[vindex2+1] = vindex1+1;
-                triangles[vindex2+2] = vindex1+2;
+                triangles[triangleIndex+0] = vertexIndex+0;
+                triangles[triangleIndex+1] = vertexIndex+1;
+                triangles[triangleIndex+2] = vertexIndex+2;
 
-                triangles[vindex2+3] = vindex1+3;
-                triangles[vindex2+4] = vindex1+2;
-                triangles[vindex2+5] = vindex1+1;
+                triangles[triangleIndex+3] = vertexIndex+3;
+                triangles[triangleIndex+4] = vertexIndex+2;
+                triangles[triangleIndex+5] = vertexIndex+1;
             }
         }
 

@@ -210,11 +210,11 @@ public class PlaneXY : BaseSlaveColor
                     break;
 
                 case PlaneXY.SquashAnchor.XMiddle:
-                    float half = this.squash * 0.5f;
-                    meshData.vertices[0].x -= half;
-                    meshData.vertices[1].x += half;
-                    meshData.vertices[2].x += half;
-                    meshData.vertices[3].x -= half;
+                    float halfX = this.squash * 0.5f;
+                    meshData.vertices[0].x -= halfX;
+                    meshData.vertices[1].x += halfX;
+                    meshData.vertices[2].x += halfX;
+                    meshData.vertices[3].x -= halfX;
                     break;
 
                 case PlaneXY.SquashAnchor.XTop:
@@ -228,11 +228,11 @@ public class PlaneXY : BaseSlaveColor
                     break;
 
                 case PlaneXY.SquashAnchor.YMiddle:
-                    float half2 = this.squash * 0.5f;
-                    meshData.vertices[0].y -= half2;
-                    meshData.vertices[1].y -= half2;
-                    meshData.vertices[2].y += half2;
-                    meshData.vertices[3].y += half2;
+                    float halfY = this.squash * 0.5f;
+                    meshData.vertices[0].y -= halfY;
+                    meshData.vertices[1].y -= halfY;
+                    meshData.vertices[2].y += halfY;
+                    meshData.vertices[3].y += halfY;
                     break;
 
                 case PlaneXY.SquashAnchor.YRight:

@@ -73,7 +73,7 @@ public class ProceduralMesh
     public void addQuad(Rect rect, Rect uvRect, Vector2 offset, bool flipVertical = false, bool flipHorizontal = false)
     {
         // New indices start after every vertex already added, so one mesh can hold many quads.
-        int triangleIdx = vertices.Count;
+        int firstVertex = vertices.Count;
         vertices.Add(new Vector3(rect.xMin + offset.x, rect.yMin + offset.y, 0));
         vertices.Add(new Vector3(rect.xMin + offset.x, rect.yMax + offset.y, 0));
         vertices.Add(new Vector3(rect.xMax + offset.x, rect.yMax + offset.y, 0));
@@ -82,8 +82,8 @@ public class ProceduralMesh
         // Two triangles, (0,1,2) and (2,3,0), laid out from the bottom-left corner going
         // clockwise: bottom-left, top-left, top-right, bottom-right.
         triangles.AddRange(new int[]{
-            triangleIdx, triangleIdx + 1, triangleIdx + 2,
-            triangleIdx + 2, triangleIdx+3, triangleIdx
+            firstVertex, firstVertex + 1, firstVertex + 2,
+            firstVertex + 2, firstVertex+3, firstVertex
         });
 
         // The UV corners are listed in the same order as the vertices. Swapping the min and max of
@@ -122,14 +122,14 @@ public class ProceduralMesh
     {
         // Apex at the top middle, base along yMin. For a 2x2 rect at the origin the points are
         // (0,0), (1,2), (2,0).
-        int triangleIdx = vertices.Count;
+        int firstVertex = vertices.Count;
 
         vertices.Add(new Vector3(rect.xMin + offset.x, rect.yMin + offset.y, 0));
         vertices.Add(new Vector3(rect.xMin + rect.width / 2 + offset.x, rect.yMax + offset.y, 0));
         vertices.Add(new Vector3(rect.xMax + offset.x, rect.yMin + offset.y, 0));
 
         triangles.AddRange(new int[]{
-            triangleIdx, triangleIdx + 1, triangleIdx + 2
+            firstVertex, firstVertex + 1, firstVertex + 2
         });
 
         uvs.Add(new Vector2(uvRect.xMin, uvRect.yMin));

@@ -113,11 +113,11 @@ public class ScreenButton {
     private bool isVisibleOnCamera() {
         var cameras = Camera.allCameras;
         // Bitmask for the object's layer, used to test each camera's culling mask.
-        int cameraLayers = 1 << transform.gameObject.layer; // if one of the camera sees this layer, that it's visible
+        int layerMask = 1 << transform.gameObject.layer; // if one of the camera sees this layer, that it's visible
 
         for (int iCamera = 0; iCamera < cameras.Length; ++iCamera) {
             var camera = cameras[iCamera];
-            if ((camera.cullingMask & cameraLayers) > 0) {
+            if ((camera.cullingMask & layerMask) > 0) {
                 var pos = camera.WorldToViewportPoint(transform.position);
                 // Only the first camera that renders the layer is tested. Points on the viewport
                 // edge count as outside.

@@ -14,10 +14,10 @@ public class ScreenshotManager : BaseMonoBehaviour
 	}
 
 	//////////
-	bool bRestore1;
-	bool bRestore2;
-	bool bRestore3;
-	bool bRestore4;
+	bool bRestoreHudCamera;
+	bool bRestoreEditorCamera;
+	bool bRestoreEditorInGameMenuCamera;
+	bool bRestoreCursorCamera;
 	/// <summary>
 	/// Quality is passed to the JPEG encoder as a fraction from 0.01 to 1.
 	/// </summary>
@@ -59,10 +59,10 @@ public class ScreenshotManager : BaseMonoBehaviour
 
 	//////////
 	void hideStuff() {
-		bRestore1 = BtmMain.Instance.MainCamera.m_HudCamera.enabled;
-		bRestore2 = BtmMain.Instance.MainCamera.m_EditorCamera.enabled;
-		bRestore3 = BtmMain.Instance.MainCamera.m_EditorInGameMenuCamera.enabled;
-		bRestore4 = BtmMain.Instance.MainCamera.m_CursorCamera.enabled;
+		bRestoreHudCamera = BtmMain.Instance.MainCamera.m_HudCamera.enabled;
+		bRestoreEditorCamera = BtmMain.Instance.MainCamera.m_EditorCamera.enabled;
+		bRestoreEditorInGameMenuCamera = BtmMain.Instance.MainCamera.m_EditorInGameMenuCamera.enabled;
+		bRestoreCursorCamera = BtmMain.Instance.MainCamera.m_CursorCamera.enabled;
 
 		BtmMain.Instance.MainCamera.m_HudCamera.enabled = false;
 		BtmMain.Instance.MainCamera.m_EditorCamera.enabled = false;
@@ -71,10 +71,10 @@ public class ScreenshotManager : BaseMonoBehaviour
 	}
 
 	void restoreStuff() {
-		BtmMain.Instance.MainCamera.m_HudCamera.enabled = bRestore1;
-		BtmMain.Instance.MainCamera.m_EditorCamera.enabled = bRestore2;
-		BtmMain.Instance.MainCamera.m_EditorInGameMenuCamera.enabled = bRestore3;
-		BtmMain.Instance.MainCamera.m_CursorCamera.enabled = bRestore4;
+		BtmMain.Instance.MainCamera.m_HudCamera.enabled = bRestoreHudCamera;
+		BtmMain.Instance.MainCamera.m_EditorCamera.enabled = bRestoreEditorCamera;
+		BtmMain.Instance.MainCamera.m_EditorInGameMenuCamera.enabled = bRestoreEditorInGameMenuCamera;
+		BtmMain.Instance.MainCamera.m_CursorCamera.enabled = bRestoreCursorCamera;
 	}
 
 	private IEnumerator takeScreenshotEndOfFrame() {

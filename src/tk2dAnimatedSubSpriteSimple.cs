@@ -36,12 +36,12 @@ public class tk2dAnimatedSubSpriteSimple : tk2dAnimatedSprite {
         }
 
         // Works on a copy so the shared sprite definition's UVs stay unmodified.
-        Vector2[] uvs2 = new Vector2[sprite.uvs.Length];
-        Array.Copy(sprite.uvs, uvs2, sprite.uvs.Length);
-        Vector2 uvMin = uvs2[0];
-        Vector2 uvMax = uvs2[0];
-        for (int i = 1; i < uvs2.Length; i++) {
-            Vector2 p = uvs2[i];
+        Vector2[] uvs = new Vector2[sprite.uvs.Length];
+        Array.Copy(sprite.uvs, uvs, sprite.uvs.Length);
+        Vector2 uvMin = uvs[0];
+        Vector2 uvMax = uvs[0];
+        for (int i = 1; i < uvs.Length; i++) {
+            Vector2 p = uvs[i];
             if (p.x > uvMax.x) uvMax.x = p.x;
             else if (p.x < uvMin.x) uvMin.x = p.x;
             if (p.y > uvMax.y) uvMax.y = p.y;
@@ -67,8 +67,8 @@ public class tk2dAnimatedSubSpriteSimple : tk2dAnimatedSprite {
         }
         
         Vector2 uvSize = uvMax - uvMin;
-        for (int i = 0; i < uvs2.Length; i++) {
-            Vector2 p = uvs2[i];
+        for (int i = 0; i < uvs.Length; i++) {
+            Vector2 p = uvs[i];
             normX = (p.x - uvMin.x) / uvSize.x;
             normY = (p.y - uvMin.y) / uvSize.y;
             // For flipped sprites the texture axes are swapped relative to the mesh. That is why
@@ -87,7 +87,7 @@ public class tk2dAnimatedSubSpriteSimple : tk2dAnimatedSprite {
 
             }
                 
-            uvs2[i] = p;
+            uvs[i] = p;
         }
         
         if (!mesh) {
@@ -98,7 +98,7 @@ public class tk2dAnimatedSubSpriteSimple : tk2dAnimatedSprite {
 
         mesh.vertices = meshVertices;
         mesh.colors32 = meshColors;
-        mesh.uv = uvs2;
+        mesh.uv = uvs;
         mesh.triangles = sprite.indices;
         
         UpdateMaterial();
