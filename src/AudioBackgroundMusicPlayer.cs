@@ -121,9 +121,9 @@ public class AudioBackgroundMusicPlayer : MonoBehaviour {
         {
             // The chapter and level stored on the tracklist let a replay of the same level keep
             // the same ambient loop; a new level advances it.
-            if(tracklist.UserDataChapterId != chapterIndex || tracklist.UserDataLevelrId != levelInfo.levelIndex) {
+            if(tracklist.UserDataChapterId != chapterIndex || tracklist.UserDataLevelId != levelInfo.levelIndex) {
                 tracklist.UserDataChapterId = chapterIndex;
-                tracklist.UserDataLevelrId = levelInfo.levelIndex;
+                tracklist.UserDataLevelId = levelInfo.levelIndex;
                 currentTrack = tracklist.GetNextAudioLoop() as AudioNodes;
             } else {
                 currentTrack = tracklist.GetLastAudioLoop() as AudioNodes;

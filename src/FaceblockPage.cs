@@ -27,11 +27,11 @@ public class FaceblockPage : BaseMonoBehaviour
 	}
 
 	public void setup(bool _unlocked) {
-		foreach(GameObject obj in lockedObjects)
-			obj.SetActive(!_unlocked);
+		foreach(GameObject lockedObject in lockedObjects)
+			lockedObject.SetActive(!_unlocked);
 
-		foreach(GameObject obj in unlockedObjects)
-			obj.SetActive(_unlocked);
+		foreach(GameObject unlockedObject in unlockedObjects)
+			unlockedObject.SetActive(_unlocked);
 
 		foreach(Transform pivot in iconPivots)
 			pivot.gameObject.SetActive(_unlocked);

@@ -92,9 +92,9 @@ public class IngameButtonManager:BaseButtonManager {
 		// Buttons hide while paused or while a community menu page is open.
 		bool areButtonsActive = !main.paused && !(Manager.communityMenu && Manager.communityMenu.hasPage);
 
-        bool usingOldControlScheme = Manager.input.controlScheme == ControlScheme.Touch;
+        bool usingTouchScheme = Manager.input.controlScheme == ControlScheme.Touch;
 		
-		buttonPause.visible = areButtonsActive && usingOldControlScheme;
+		buttonPause.visible = areButtonsActive && usingTouchScheme;
 		buttonUndo.visible = areButtonsActive && rew.hasKeyframe;
 		buttonUndo.hintVisible(buttonUndo.visible && main.PlayerManager.AnyPlayerStuck);
 		buttonReturnToPsychobot.visible = areButtonsActive && level.RequestReturnToPsychobotIcon();
@@ -116,7 +116,7 @@ public class IngameButtonManager:BaseButtonManager {
 
 		// Touch scheme: 1 when a visible button is hovered, otherwise notMouseOverAlpha; any other
 		// scheme always uses classicSchemeAlpha.
-		targetAlpha = usingOldControlScheme ? isMouseOverButton && areButtonsActive ? 1.0f : notMouseOverAlpha : classicSchemeAlpha;
+		targetAlpha = usingTouchScheme ? isMouseOverButton && areButtonsActive ? 1.0f : notMouseOverAlpha : classicSchemeAlpha;
 		// Hovering a button holds back game input for this frame.
 		Manager.input.pausedThisFrame = isMouseOverButton;
     }

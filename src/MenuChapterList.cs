@@ -221,7 +221,7 @@ public class MenuChapterList : BaseAnimationPlayer {
     }
 
     private bool updateSwipe() {
-        var _stateRestore = swipeState;
+        var _stateAtStart = swipeState;
         // Keeps the last drag delta so the speed at release drives the inertia.
         if (Manager.menu.isPressed)
             inertia = Manager.menu.mousePositionDelta.x;
@@ -269,7 +269,7 @@ public class MenuChapterList : BaseAnimationPlayer {
         updateAnchorPosition();
         // Only a live drag blocks button handling; the inertia and settle phases let buttons
         // through.
-        if (_stateRestore == SwipeState.SwipingInertia || _stateRestore == SwipeState.SwipingTargetSlot || _stateRestore == SwipeState.Unactive)
+        if (_stateAtStart == SwipeState.SwipingInertia || _stateAtStart == SwipeState.SwipingTargetSlot || _stateAtStart == SwipeState.Unactive)
             return false;
         return true;
     }
@@ -356,10 +356,10 @@ public class MenuChapterList : BaseAnimationPlayer {
             if (_offsetPotential * _signWanted >= 0)
                 _shiftAmount -= _offsetPotential;               //sign unchanged or offset robot swipe is zero: add flexible offset
             if (_shiftAmount.approx(0, 1e-6f)) {
-                float _flexa = Mathf.Clamp01(Mathf.Abs(flexibleOffset) / flexibleOffsetMax);
+                float _flexibleRatio = Mathf.Clamp01(Mathf.Abs(flexibleOffset) / flexibleOffsetMax);
                 // The damping drops linearly to 0 as the flexible offset nears its maximum, so it
                 // cannot pass 280.
-                float _damping = Mathf.Lerp(1, 0, _flexa);
+                float _damping = Mathf.Lerp(1, 0, _flexibleRatio);
                 flexibleOffset += _amount * _damping;
                 flexibleOffset = Mathf.Clamp(flexibleOffset, -flexibleOffsetMax, flexibleOffsetMax);
             }
@@ -370,14 +370,14 @@ public class MenuChapterList : BaseAnimationPlayer {
         float _swipeOffsetAbs = Mathf.Abs(swipeOffset);
         if (_swipeOffsetAbs > slotGranularityHalf) {
             // A positive offset means dragging right, which reveals the previous chapter.
-            int _signSign = swipeOffset > 0 ? -1 : 1;
-            var _cycleClip = (CycleClip)(_signSign < 0 ? 1 : 0);
+            int _chapterStep = swipeOffset > 0 ? -1 : 1;
+            var _cycleClip = _chapterStep < 0 ? CycleClip.Right : CycleClip.Left;
             slotSwap(_cycleClip);
 
             // Moves by one slot so the robots stay where they are on screen after the swap.
-            swipeOffset += _signSign * slotGranularity;     //example: from 180 to -170, from -180 to 170
+            swipeOffset += _chapterStep * slotGranularity;     //example: from 180 to -170, from -180 to 170
             // slotSwap may return early at a list end, but this index still moves.
-            swipeLevelsChapterIndex += _signSign;
+            swipeLevelsChapterIndex += _chapterStep;
 
             currentChapterIndex = swipeLevelsChapterIndex;
             levelList.hide(true);

@@ -32,7 +32,7 @@ public class MenuLevel : BaseScreenButtonBehavior {
     protected void Awake() {
         initButton(button);
         if (memoryBar) {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < MetaGame.memoryBlocksPerLevel; i++)
                 memoryBlocks[i].visible = false;
             memoryBar.visible = false;
             bigMama.SetActive(false);
@@ -95,7 +95,7 @@ public class MenuLevel : BaseScreenButtonBehavior {
         levelName.text = _label;
         iconNew.visible = _data.levelSave.isNew;
         if (!_data.isBonusLevel) {	// Level
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < MetaGame.memoryBlocksPerLevel; i++)
                 memoryBlocks[i].visible = (!_data.levelSave.memoryBarUnlock) && _data.levelSave.memoryBlockUnlocks[i];
             memoryBar.visible = _data.levelSave.memoryBarUnlock;
             bigMama.SetActive(_data.chapterSave.bigMamaBeaten);

@@ -165,9 +165,9 @@ public class MenuOptionsGraphicsResolution : BaseMonoBehaviour
 
 	private void populateResolutionPopup(ScreenRatio _ratio)
 	{
-		// Ratio 0 is All. The filtered list is never empty here, because only ratios found in
-		// allResolutions are listed.
-		resolutions = _ratio == 0 ? allResolutions : allResolutions.FindAll(r => r.ratio == _ratio);
+		// The filtered list is never empty here, because only ratios found in allResolutions are
+		// listed.
+		resolutions = _ratio == ScreenRatio.All ? allResolutions : allResolutions.FindAll(r => r.ratio == _ratio);
 		int currentIndex = resolutions.FindIndex(r => r.width == Screen.width && r.height == Screen.height);
 		resolutionNames = resolutions.ConvertAll(r => "{0} x {1}".format(r.width, r.height));
 

@@ -182,7 +182,7 @@ public class MenuScreenGallery : MenuScreen
 		{
 			// Wraps around: moving left from the first tab goes to Help, and right from Help goes
 			// to Block.
-			if ((int)currentTab == 0)
+			if (currentTab == minTab)
 				goToTab(maxTab);
 			else goToTab(currentTab - 1);
 			return;

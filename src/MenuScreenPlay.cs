@@ -182,8 +182,7 @@ IEnumerator playCinematicSequence(LoadableScene _cinematicScene, bool _resumeBac
 	Coroutine loading = _cinematicScene.load();
 
 	levelList.hide(false);
-	WaitForSeconds hide = animHideAll.playAndWait(false);
-	yield return hide;
+	yield return animHideAll.playAndWait(false);
 	
 	yield return loading;
 	
@@ -353,8 +352,7 @@ AsyncOperation unloadScreens2()
 
 static AsyncOperation unloadUnusedAssets()
 {
-	AsyncOperation asy = Resources.UnloadUnusedAssets();
-	return asy;
+	return Resources.UnloadUnusedAssets();
 }
 
 void initLetter()

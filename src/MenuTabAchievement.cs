@@ -24,9 +24,8 @@ public MenuTabAchievementSlot[] slots;
 
 protected override void Awake()
 {
-	AchievementTable table = achievementTable;
 	// For example 10 achievements across 4 slots give 3 pages, the last with 2 filled slots.
-	pageCount = Mathf.CeilToInt( (float)table.achievements.Length / slots.Length);
+	pageCount = Mathf.CeilToInt( (float)achievementTable.achievements.Length / slots.Length);
 
 	// -1 means no start achievement; otherwise the page holding it is chosen, e.g. achievement 5
 	// with 4 slots opens page 1.

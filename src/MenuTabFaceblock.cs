@@ -17,8 +17,8 @@ public class MenuTabFaceblock : MenuTab
 	
 protected override void Awake()
 {
-	// -1 cast to the enum means no start block.
-	if(startBlock != (BtmBlockPalette.PaletteSlot)(-1))
+	// InvalidPaletteSlot means no start block.
+	if(startBlock != BtmBlockPalette.InvalidPaletteSlot)
 	{
 		for(int i = 0; i < pages.Length; i++)
 		{

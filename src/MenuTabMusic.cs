@@ -77,19 +77,19 @@ protected override void setPagesActive(int _iPage, bool _active)
 	BtmLevelChapters.MusicTrack[] musicTracks = MetaGame.table.musicTracksForGallery;
 	MusicTrackState[] musicTrackStates = BtmGameProfile.current.musicTracks;
 
-	int totalAchievements = musicTracks.Length;
+	int trackCount = musicTracks.Length;
 
 	int slotsPerPage = trackSlots.Length;
 
-	int iAchievement = _iPage * slotsPerPage;
+	int firstTrack = _iPage * slotsPerPage;
 	for(int iSlot = 0; iSlot < slotsPerPage; iSlot++)
 	{
 		MenuTabMusicSlot slot = trackSlots[iSlot];
 
 		// Real slot:
-		if(iAchievement + iSlot < totalAchievements)
+		if(firstTrack + iSlot < trackCount)
 		{
-			slot.setup(musicTracks[iAchievement + iSlot], musicTrackStates[iAchievement + iSlot]);
+			slot.setup(musicTracks[firstTrack + iSlot], musicTrackStates[firstTrack + iSlot]);
 		}
 
 		// Filling slot:
@@ -99,8 +99,8 @@ protected override void setPagesActive(int _iPage, bool _active)
 		}
 
 		// Offsets are indexed by page and slot, so each slot takes its own page's offset.
-		slot.transform.localPosition2d(slotInitialPositions[iSlot] + slotPositionOffsets[iAchievement + iSlot]);
-		slot.transform.localAngle(slotAngleOffsets[iAchievement + iSlot]);
+		slot.transform.localPosition2d(slotInitialPositions[iSlot] + slotPositionOffsets[firstTrack + iSlot]);
+		slot.transform.localAngle(slotAngleOffsets[firstTrack + iSlot]);
 	}
 
 	GameObject sketch = sketchPageList[_iPage];
@@ -118,8 +118,7 @@ protected override void setPagesActive(int _iPage, bool _active)
 
 public override bool checkInput()
 {
-	MenuTabMusicSlot[] slots = trackSlots;
-	foreach(MenuTabMusicSlot slot in slots)
+	foreach(MenuTabMusicSlot slot in trackSlots)
 		if(slot.checkInput())
 			return true;
 

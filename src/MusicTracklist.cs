@@ -25,7 +25,7 @@ public class MusicTracklist : ScriptableObject
 	/// here to replay the same ambience when the same level restarts.
 	/// </summary>
 	[NonSerialized] public int UserDataChapterId = -1;
-	[NonSerialized] public int UserDataLevelrId = -1;
+	[NonSerialized] public int UserDataLevelId = -1;
 
 	[NonSerialized] private int m_current = -1;
 
